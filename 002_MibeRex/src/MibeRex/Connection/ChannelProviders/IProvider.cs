@@ -1,0 +1,14 @@
+using System.Collections.Specialized;
+
+namespace MibeRex.Connection.ChannelProviders {
+  /// <summary>
+  /// A transport that can recognise connection URLs and register or remove its remoting channel.
+  /// </summary>
+  internal interface IProvider {
+    bool IsValidURL(string url);
+
+    void Provide(StringDictionary connectionStringParams);
+
+    void Unprovide();
+  }
+}

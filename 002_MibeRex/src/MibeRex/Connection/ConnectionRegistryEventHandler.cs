@@ -1,0 +1,6 @@
+namespace MibeRex.Connection {
+  /// <summary>
+  /// Signature for events raised by the connection registry.
+  /// </summary>
+  public delegate void ConnectionRegistryEventHandler(object sender, ConnectionRegistryEventArgs e);
+}
