@@ -1,4 +1,4 @@
-namespace MibeRex.Connection {
+namespace FenbeFen_FDM_Service.Connection {
   /// <summary>
   /// Signature for events raised by the connection registry.
   /// </summary>

@@ -1,8 +1,8 @@
-using nAuthentication = MibeRex.Server.Authentication;
+using nAuthentication = FenbeFen_FDM_Service.Server.Authentication;
 using System.Collections.Specialized;
 using System.Security.Cryptography;
 
-namespace MibeRex.Connection.AuthenticationAlgorithms {
+namespace FenbeFen_FDM_Service.Connection.AuthenticationAlgorithms {
   // See http://en.wikipedia.org/wiki/Digest_access_authentication
   internal class Digest : IAlgorithm {
 

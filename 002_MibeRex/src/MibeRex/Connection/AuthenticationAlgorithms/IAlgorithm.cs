@@ -1,7 +1,7 @@
-using nAuthentication = MibeRex.Server.Authentication;
+using nAuthentication = FenbeFen_FDM_Service.Server.Authentication;
 using System.Collections.Specialized;
 
-namespace MibeRex.Connection.AuthenticationAlgorithms {
+namespace FenbeFen_FDM_Service.Connection.AuthenticationAlgorithms {
   /// <summary>
   /// Whether a scheme ignores, accepts or requires login and password.
   /// </summary>

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 
-namespace MibeRex.Connection.AuthenticationAlgorithms {
+namespace FenbeFen_FDM_Service.Connection.AuthenticationAlgorithms {
   /// <summary>
   /// Maps scheme names to algorithms; names are case-sensitive keys, and adding a duplicate name
   /// throws.

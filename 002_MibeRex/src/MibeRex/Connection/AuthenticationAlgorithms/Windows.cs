@@ -1,8 +1,8 @@
-using nAuthentication = MibeRex.Server.Authentication;
+using nAuthentication = FenbeFen_FDM_Service.Server.Authentication;
 using System.Collections.Specialized;
 using System.Net;
 
-namespace MibeRex.Connection.AuthenticationAlgorithms {
+namespace FenbeFen_FDM_Service.Connection.AuthenticationAlgorithms {
   // See:
   // [MS-NLMP]: NT LAN Manager (NTLM) Authentication Protocol: http://msdn.microsoft.com/en-us/library/cc236621.aspx
   // [MS-NTHT]: NTLM Over HTTP Protocol: http://msdn.microsoft.com/en-us/library/dd890388.aspx

@@ -5,7 +5,7 @@ using System;
 using System.Collections;
 using System.Runtime.Remoting.Channels;
 
-namespace MibeRex.Connection.ChannelProviders {
+namespace FenbeFen_FDM_Service.Connection.ChannelProviders {
   /// <summary>
   /// Registers one IIOP channel per process for client connections; the registered flag is static,
   /// so it is shared by every instance.

@@ -1,6 +1,6 @@
 using System.Collections.Specialized;
 
-namespace MibeRex.Connection.ChannelProviders {
+namespace FenbeFen_FDM_Service.Connection.ChannelProviders {
   /// <summary>
   /// A transport that can recognise connection URLs and register or remove its remoting channel.
   /// </summary>

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Runtime.Remoting.Channels;
 
-namespace MibeRex.Connection.ChannelProviders {
+namespace FenbeFen_FDM_Service.Connection.ChannelProviders {
   /// <summary>
   /// Holds the channel providers; the CORBA provider is added when the class is first used.
   /// </summary>

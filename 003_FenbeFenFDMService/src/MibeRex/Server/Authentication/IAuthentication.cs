@@ -1,4 +1,4 @@
-namespace MibeRex.Server.Authentication
+namespace FenbeFen_FDM_Service.Server.Authentication
 {
     /// <summary>
     /// authentication status enum

@@ -1,4 +1,4 @@
-namespace MibeRex.Server.EventNotification
+namespace FenbeFen_FDM_Service.Server.EventNotification
 {
     /// <summary>
     /// defines the interface to be notified when a new event is available

@@ -1,4 +1,4 @@
-namespace MibeRex.Server.IO
+namespace FenbeFen_FDM_Service.Server.IO
 {
     /// <summary>
     /// the stream reader returned as file data

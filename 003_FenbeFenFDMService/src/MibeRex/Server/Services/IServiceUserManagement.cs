@@ -1,6 +1,6 @@
 using System;
 using System.ComponentModel;
-namespace MibeRex.Server.Services
+namespace FenbeFen_FDM_Service.Server.Services
 {
     /// <summary>
     /// pin status list

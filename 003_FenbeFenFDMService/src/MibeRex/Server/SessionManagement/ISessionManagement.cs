@@ -1,5 +1,5 @@
 using System;
-namespace MibeRex.Server.SessionManagement
+namespace FenbeFen_FDM_Service.Server.SessionManagement
 {
     /// <summary>
     /// struct that contains infos relative to a session

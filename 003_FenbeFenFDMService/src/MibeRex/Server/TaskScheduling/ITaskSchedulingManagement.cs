@@ -1,4 +1,4 @@
-namespace MibeRex.Server.TaskScheduling
+namespace FenbeFen_FDM_Service.Server.TaskScheduling
 {
     /// <summary>
     /// the management interface of the task scheduling management

@@ -1,4 +1,4 @@
-namespace MibeRex.Server.Transactions
+namespace FenbeFen_FDM_Service.Server.Transactions
 {
     /// <summary>
     /// an interface to execute operation on DB in atomic way

@@ -1,4 +1,4 @@
-namespace MibeRex.Server.Users
+namespace FenbeFen_FDM_Service.Server.Users
 {
     /// <summary>
     /// user role enum

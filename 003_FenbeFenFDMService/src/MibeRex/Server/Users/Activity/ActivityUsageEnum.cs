@@ -1,5 +1,5 @@
 using System;
-namespace MibeRex.Server.Users.Activity
+namespace FenbeFen_FDM_Service.Server.Users.Activity
 {
     /// <summary>
     /// ActivityUsageEnum
