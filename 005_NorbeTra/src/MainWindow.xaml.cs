@@ -38,6 +38,7 @@ namespace NorbeTra
       try
       {
         InitializeComponent();
+        RestoreWindowPosition();
         Title = string.Format("Диспетчер сертификатов DormeNo- {0}\\{1}", Properties.Settings.Default.StoreLocation, Properties.Settings.Default.StoreName);
       }
       catch (Exception ex)

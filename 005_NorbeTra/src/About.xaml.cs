@@ -1,0 +1,12 @@
+using System.Windows;
+
+namespace NorbeTra
+{
+  public partial class About : Window
+  {
+    public About()
+    {
+      InitializeComponent();
+    }
+  }
+}
