@@ -1,4 +1,3 @@
-using FenbeFen_FDM_Service.Interfaces;
 using FenbeFen_FDM_Service.Connection;
 using System.Text;
 

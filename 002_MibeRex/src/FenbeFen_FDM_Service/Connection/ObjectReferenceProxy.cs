@@ -195,9 +195,9 @@ namespace FenbeFen_FDM_Service.Connection
             }
             catch
             {
+                // A failed lookup leaves wrapping off.
+                _Disabled = true;
             }
-            // This leaves wrapping off whatever the lookups above found.
-            _Disabled = true;
         }
 
         static bool _Disabled;
