@@ -1,7 +1,5 @@
 using System.Windows.Forms;
-using Foss.FUIS.Icon;
 using System;
-using Reporting.Class;
 
 namespace GarneNo.net
 {

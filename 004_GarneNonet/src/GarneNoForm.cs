@@ -294,7 +294,7 @@ namespace GarneNo.net
             {
                 using (new SystemWaitCursor())
                 {
-                    _DataGridView.DataSource = new object();
+                    _DataGridView.DataSource = null;
 
                     if (this._FilterForm == null) throw new ApplicationException();
                     StringBuilder sbCommands = new StringBuilder();
@@ -727,7 +727,7 @@ namespace GarneNo.net
                                 }
                                 else
                                 {
-                                    sbCommands.Append("MESSAGES.ID IN (SELECT MESSAGEID FROM REPORTS WHERE REPORT = 0)");
+                                    sbCommands.Append("MESSAGES.ID IN (SELECT MESSAGEID FROM REPORTS WHERE REPORTTYPE = 1 AND REPORT = 0)");
                                 }
                             }
                             if (_FilterForm.SearchBySent)
@@ -887,11 +887,12 @@ namespace GarneNo.net
             // unchanged. For example, O'Neil becomes O''Neil.
             string text = Convert.ToString(value);
             if (string.IsNullOrEmpty(text)) return text;
-            // MySQL string literals treat backslash as an escape character by default, so it is
-            // doubled there. SQL Server literals take backslash as an ordinary character.
+            // MySQL treats backslash as an escape character both in string literals and in LIKE
+            // patterns (every value escaped here goes into a LIKE), so it is written four times
+            // there. SQL Server literals take backslash as an ordinary character.
             if (_DataBaseType != DataBaseType.MSSQL)
             {
-                text = text.Replace("\\", "\\\\");
+                text = text.Replace("\\", "\\\\\\\\");
             }
             // Only quotes and backslashes are escaped. A % or _ typed into a filter still acts as
             // a LIKE wildcard.
@@ -1825,7 +1826,7 @@ namespace GarneNo.net
         {
             // The grid and label are cleared before the filter dialog, so cancelling leaves an
             // empty view rather than stale results for another database or mode.
-            this._DataGridView.DataSource = new object();
+            this._DataGridView.DataSource = null;
             this._InfoLabel.Text = string.Empty;
             GC.Collect();
             this._FilterForm.ConnectionString = this._ConnectionString;

@@ -2,6 +2,7 @@ using System;
 using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.IO;
+using GarneNo.net.Properties;
 
 namespace GarneNo.net.History
 {

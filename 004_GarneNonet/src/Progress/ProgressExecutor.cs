@@ -126,6 +126,10 @@ namespace GarneNo.net.Progress
 
             Exception exception = null;
 
+            // The worker closes the dialog through Invoke, which needs the form's handle, so it is
+            // created here, before the worker can finish.
+            IntPtr handle = this._FormInstance.Form.Handle;
+
             // Runs the work on a pool thread carrying the caller's culture and UI culture, so
             // formatting and parsing there match the calling thread.
             ThreadPool.QueueUserWorkItem((state) => {

@@ -233,7 +233,16 @@ namespace GarneNo.net.Wizard.Pages
             ServiceController curRunningSqlService = null;
 
             // Перебрать список сервисов с целью узнать запущена ли служба или нет
-            ServiceController[] controllers = ServiceController.GetServices();
+            ServiceController[] controllers;
+            try
+            {
+                controllers = ServiceController.GetServices();
+            }
+            catch (NotImplementedException)
+            {
+                // Mono has no list of services: no local SQL Server is known there.
+                controllers = new ServiceController[0];
+            }
             List<ServiceController> availableSqlService = new List<ServiceController>();
             for (int i = 0; i < controllers.Length; i++)
             {
@@ -443,8 +452,8 @@ namespace GarneNo.net.Wizard.Pages
 
         void Connect_ShowPage(object sender, Page.ShowEventArgs e)
         {
-            // Запустить процесс поиска серверов
-            if (_LocatorOfServers != null && _LocatorOfServers.ResultOfSearch == null)
+            // Запустить процесс поиска серверов (если он ещё не идёт: при возврате на страницу поиск может продолжаться)
+            if (_LocatorOfServers != null && _LocatorOfServers.IsSearchCompleted && _LocatorOfServers.ResultOfSearch == null)
             {
                 _LocatorOfServers.Search();
             }

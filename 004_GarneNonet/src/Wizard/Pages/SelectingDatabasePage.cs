@@ -8,7 +8,6 @@ namespace GarneNo.net.Wizard.Pages
 
     using Foss.FUIS;
     using Foss.FUIS.Wizard;
-    using Foss.Environment;
     using Foss.FUIS.Wizard.Blocks;
     using Foss.FUIS.ActionProgress;
     using System.Runtime.CompilerServices;

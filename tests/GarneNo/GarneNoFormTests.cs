@@ -1,0 +1,185 @@
+using System;
+using System.Data.Common;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using GarneNo.net;
+using Xunit;
+using static Tests.GarneNoUi;
+
+namespace Tests.GarneNo
+{
+    // Issue 4 of GarneNo.net: the main window's query building and the filter, against MariaDB
+    // (127.0.0.1:3306, user garneno, database garneno_tests made from the shipped schema), under Xvfb (DISPLAY).
+    // The history test changes the filter every FilterForm starts with: no other test runs beside this class.
+    [CollectionDefinition("GarneNo.net filter history", DisableParallelization = true)]
+    public class GarneNoFilterHistoryCollection { }
+
+    [Collection("GarneNo.net filter history")]
+    public class GarneNoFormTests
+    {
+        static readonly string Cs = "Server=127.0.0.1;Port=3306;Database=garneno_tests;Uid=garneno;Pwd=garneno;SslMode=None;CharSet=utf8mb4";
+        static readonly object Seeded = Seed();
+
+        static object Seed()
+        {
+            Exec(Cs.Replace("Database=garneno_tests;", ""), "DROP DATABASE IF EXISTS garneno_tests; CREATE DATABASE garneno_tests CHARACTER SET utf8mb4");
+            Exec(Cs, File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "schema", "mysql.sql")));
+            Exec(Cs, File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "tests", "GarneNo", "fixture.sql")));
+            return null;
+        }
+
+        // Runs body on an STA thread; a filter dialog shown meanwhile is confirmed, an error window fails the test.
+        static void RunUi(Action body) => GarneNoUi.RunUi(body, form =>
+        {
+            if (!(form is FilterForm)) throw new Exception(form.GetType().Name + ": " + string.Join(" ", form.Controls.Cast<Control>().Select(c => c.Text)));
+            ((Button)form.AcceptButton).PerformClick();
+        });
+
+        // Sets one filter condition the way the user does: its check box and its value.
+        static void Condition(FilterForm filter, string key, string value = null)
+        {
+            ((CheckBox)filter.Controls.Find(key + "CheckBox", true)[0]).Checked = true;
+            if (value == null) return;
+            Control field = filter.Controls.Find(key + "TextBox", true).Concat(filter.Controls.Find(key + "DateTimePicker", true)).Concat(filter.Controls.Find(key + "ComboBox", true)).First();
+            if (field is DateTimePicker) ((DateTimePicker)field).Value = DateTime.ParseExact(value, "yyyyMMddHHmmss", CultureInfo.InvariantCulture);
+            else if (field is ComboBox) ((ComboBox)field).SelectedIndex = "LNHA".IndexOf(value);
+            else field.Text = value;
+        }
+
+        // Fills the main window through its own query building for the given conditions ("key=value" or "key");
+        // returns the MESSAGEIN of each row shown and the info label.
+        static string[] Fill(bool advanced, out string info, params string[] conditions)
+        {
+            Assert.Null(Seeded);
+            string[] rows = null;
+            string label = null;
+            RunUi(() =>
+            {
+                using (GarneNoForm form = new GarneNoForm(DataBaseType.MySQL, Cs))
+                {
+                    FilterForm filter = (FilterForm)Get(form, "_FilterForm");
+                    foreach (CheckBox box in filter.Controls.Cast<Control>().SelectMany(g => g.Controls.Cast<Control>()).OfType<CheckBox>())
+                        box.Checked = false;
+                    foreach (string condition in conditions)
+                    {
+                        string[] parts = condition.Split(new[] { '=' }, 2);
+                        Condition(filter, parts[0], parts.Length > 1 ? parts[1] : null);
+                    }
+                    form.GetType().GetField("_AdvancedMode", Any).SetValue(form, advanced);
+                    form.CreateControl();
+                    form.GetType().GetMethod("_FillDataGrid", Any).Invoke(form, null);
+                    DataGridView grid = (DataGridView)Get(form, "_DataGridView");
+                    rows = grid.Rows.Cast<DataGridViewRow>().Select(r => (string)r.Cells["MESSAGEIN"].Value).OrderBy(s => s).ToArray();
+                    label = ((Label)Get(form, "_InfoLabel")).Text;
+                }
+            });
+            info = label;
+            return rows;
+        }
+
+        [Theory]
+        [InlineData(false, "", "M001 M002 M003")]
+        [InlineData(false, "SenderAddress=ivanov", "M001")]
+        [InlineData(false, "ORGSender=BETA", "M002")]
+        [InlineData(false, "ORGSender=ALPHA|PNSender=Petrov", "")]
+        [InlineData(false, "PNRecipient=Schmidt", "M001")]
+        [InlineData(false, "RecipientAddress=OU=IT", "M001")]
+        [InlineData(false, "Priority=H", "M002")]
+        [InlineData(false, "Subject=январь", "M001")]
+        [InlineData(false, "Dir=DIR3", "M003")]
+        [InlineData(false, "IN=M00", "M001 M002 M003")]
+        [InlineData(false, "Host=HOSTC", "M003")]
+        [InlineData(false, "FileName=*.d?c", "M002")]
+        [InlineData(false, "TimeReceiptFromKnot=20240201000000|TimeReceiptByKnot=20240301000000", "M002")]
+        [InlineData(false, "FromMessageTimeCreation=20240301000000", "M003")]
+        [InlineData(false, "ByFileTimeCreation=20240115100000", "M001")]
+        [InlineData(false, "TimeReceiptFromWithKnot=20240310000000", "M003")]
+        [InlineData(true, "PNRecipient=Schmidt|FileName=rep*", "M001")]
+        [InlineData(true, "Priority=L", "M003")]
+        [InlineData(true, "FromFileTimeCreation=20240115100300", "M001 M001 M002 M003")]
+        [InlineData(true, "TimeReceiptByWithKnot=20240115103500", "M001 M001")]
+        public void FilterNarrowsTheList(bool advanced, string conditions, string expected)
+        {
+            string info;
+            string[] rows = Fill(advanced, out info, conditions.Split(new[] { '|' }, StringSplitOptions.RemoveEmptyEntries));
+            Assert.Equal(expected, string.Join(" ", rows));
+            if (!advanced) Assert.Equal(string.Format(R("MessageCountText"), rows.Length), info);
+        }
+
+        [Fact]
+        public void AdvancedModeShowsARowPerRecipientAndFileWithTotals()
+        {
+            string info;
+            Assert.Equal(new[] { "M001", "M001", "M001", "M001" }, Fill(true, out info, "SenderAddress=Ivanov"));
+            Assert.Equal(string.Format(R("AdnancedModeStatusText"), "4", string.Format(R("ByteText"), "8 000 ")), info);
+        }
+
+        [Theory]
+        [InlineData(false, "Delivered", "M001 M003")]
+        [InlineData(false, "Read", "M001 M002")]
+        [InlineData(false, "FailedDelivery", "M001")]
+        [InlineData(false, "Sent", "M001 M003")]
+        [InlineData(false, "Delivered|Read", "M001")]
+        [InlineData(false, "Delivered|Sent|FailedDelivery|Read", "M001 M002 M003")]
+        [InlineData(true, "Delivered", "M001 M001 M003")]
+        [InlineData(true, "Read", "M001 M001 M002")]
+        [InlineData(true, "FailedDelivery", "M001 M001")]
+        public void ReportConditions(bool advanced, string conditions, string expected)
+        {
+            string info;
+            Assert.Equal(expected, string.Join(" ", Fill(advanced, out info, conditions.Split('|'))));
+        }
+
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void ValueWithQuoteAndBackslash(bool advanced)
+        {
+            string info;
+            Assert.Equal(new[] { "M002" }, Fill(advanced, out info, "Subject=O'Re\\ly"));
+        }
+
+        [Fact]
+        public void LastFilterComesBackAtTheNextStart()
+        {
+            Type settingsType = typeof(GarneNoForm).Assembly.GetType("GarneNo.net.Properties.Settings");
+            PropertyInfo state = settingsType.GetProperty("State");
+            object settings = settingsType.GetProperty("Default").GetValue(null);
+            MethodInfo load = typeof(GarneNoForm).Assembly.GetType("GarneNo.net.History.Manager").GetMethod("Load", Any);
+            object saved = state.GetValue(settings);
+            try
+            {
+                RunUi(() =>
+                {
+                    using (FilterForm filter = new FilterForm(DataBaseType.MySQL))
+                    {
+                        Condition(filter, "SenderAddress", "Ivanov");
+                        Condition(filter, "Priority", "A");
+                        Condition(filter, "TimeReceiptFromKnot", "20240102030405");
+                        Assert.Equal(DialogResult.OK, filter.ShowDialog());
+                    }
+                });
+                Assert.NotEqual(saved, state.GetValue(settings));
+                load.Invoke(null, null);
+                RunUi(() =>
+                {
+                    using (FilterForm filter = new FilterForm(DataBaseType.MySQL))
+                    {
+                        Assert.True(filter.SearchBySenderAddress && filter.SearchByPriority && filter.SearchByTimeReceiptFromKnot);
+                        Assert.Equal("Ivanov|A|20240102030405", filter.SenderAddress + "|" + filter.Priority + "|" + filter.TimeReceiptFromKnot);
+                    }
+                });
+            }
+            finally
+            {
+                state.SetValue(settings, saved);
+                settingsType.GetMethod("Save").Invoke(settings, null);
+                load.Invoke(null, null);
+            }
+        }
+    }
+}
