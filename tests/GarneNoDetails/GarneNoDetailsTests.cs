@@ -51,6 +51,9 @@ namespace Tests.GarneNoDetails
             File.Delete(Path.Combine(ExeFolder, "TblMsg.xml"));
             File.Delete(Path.Combine(ExeFolder, "TblMsgAdv.xml"));
             GarneNoForm form = new GarneNoForm(DataBaseType.MySQL, Cs);
+            // The filter starts with the last conditions kept by the program: all messages are wanted here.
+            foreach (CheckBox box in All((Control)Get(form, "_FilterForm")).OfType<CheckBox>())
+                box.Checked = false;
             form.GetType().GetField("_AdvancedMode", Any).SetValue(form, advanced);
             Call(form, "_FillDataGrid");
             return form;
