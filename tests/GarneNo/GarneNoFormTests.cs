@@ -14,11 +14,6 @@ namespace Tests.GarneNo
 {
     // Issue 4 of GarneNo.net: the main window's query building and the filter, against MariaDB
     // (127.0.0.1:3306, user garneno, database garneno_tests made from the shipped schema), under Xvfb (DISPLAY).
-    // The history test changes the filter every FilterForm starts with: no other test runs beside this class.
-    [CollectionDefinition("GarneNo.net filter history", DisableParallelization = true)]
-    public class GarneNoFilterHistoryCollection { }
-
-    [Collection("GarneNo.net filter history")]
     public class GarneNoFormTests
     {
         static readonly string Cs = "Server=127.0.0.1;Port=3306;Database=garneno_tests;Uid=garneno;Pwd=garneno;SslMode=None;CharSet=utf8mb4";
