@@ -253,10 +253,10 @@ namespace GarneNo.net
             _AddTextRow(message, 5, "FileName", "Имя файла (* ?)");
 
             GroupBox reports = _AddGroup(Resource.ReportsText, 386, 220, 370, 180);
-            reports.Controls.Add(_NewCheckBox("Delivered", "Доставлено", 8, 20));
+            reports.Controls.Add(_NewCheckBox("Delivered", Resource.ItIsDeliveredText, 8, 20));
             reports.Controls.Add(_NewCheckBox("Sent", "Отправлено", 8, 46));
-            reports.Controls.Add(_NewCheckBox("FailedDelivery", "Не доставлено", 8, 72));
-            reports.Controls.Add(_NewCheckBox("Read", "Прочитано", 8, 98));
+            reports.Controls.Add(_NewCheckBox("FailedDelivery", Resource.ItIsNotDeliveredText, 8, 72));
+            reports.Controls.Add(_NewCheckBox("Read", Resource.ItIsReadText, 8, 98));
 
             GroupBox times = _AddGroup("Время", 8, 406, 748, 128);
             _AddTimeRow(times, 0, Resource.ReceiptByKnotText, "TimeReceiptFromKnot", "TimeReceiptByKnot");

@@ -1,5 +1,6 @@
 using System;
 using System.Windows.Forms;
+using Foss.FUIS.ErrorUI;
 using GarneNo.net.Properties;
 using GarneNo.net.Wizard;
 
@@ -30,7 +31,19 @@ namespace GarneNo.net
                 }
             }
 
-            Application.Run(new GarneNoForm(baseType, connectionString));
+            // Ошибка при запуске (например, пустая строка подключения) показывается, и программа завершается
+            GarneNoForm garneNoForm;
+            try
+            {
+                garneNoForm = new GarneNoForm(baseType, connectionString);
+            }
+            catch (Exception exc)
+            {
+                ExceptionForm.ShowException(exc);
+                return;
+            }
+
+            Application.Run(garneNoForm);
         }
     }
 }

@@ -25,7 +25,7 @@ namespace GarneNo.net
             _DatabasesListBox.SetBounds(8, 30, 304, 224);
             _DatabasesListBox.Items.AddRange(databases);
             _DatabasesListBox.SelectedItem = workingDatabase;
-            Button okButton = new Button { Text = "ОК", DialogResult = DialogResult.OK };
+            Button okButton = new Button { Text = "OK", DialogResult = DialogResult.OK };
             okButton.SetBounds(146, 266, 80, 25);
             Button cancelButton = new Button { Text = "Отмена", DialogResult = DialogResult.Cancel };
             cancelButton.SetBounds(232, 266, 80, 25);

@@ -12,7 +12,7 @@ using static Tests.GarneNoUi;
 
 namespace Tests.GarneNo
 {
-    // Issue 4 of GarneNo.net: the main window's query building and the filter, against MariaDB
+    // GarneNo.net: the main window's query building and the filter, against MariaDB
     // (127.0.0.1:3306, user garneno, database garneno_tests made from the shipped schema), under Xvfb (DISPLAY).
     public class GarneNoFormTests
     {
@@ -45,30 +45,39 @@ namespace Tests.GarneNo
             else field.Text = value;
         }
 
-        // Fills the main window through its own query building for the given conditions ("key=value" or "key");
-        // returns the MESSAGEIN of each row shown and the info label.
-        static string[] Fill(bool advanced, out string info, params string[] conditions)
+        // The main window filled through its own query building for the given conditions ("key=value" or "key").
+        static GarneNoForm MainForm(bool advanced, params string[] conditions)
         {
             Assert.Null(Seeded);
+            GarneNoForm form = new GarneNoForm(DataBaseType.MySQL, Cs);
+            FilterForm filter = (FilterForm)Get(form, "_FilterForm");
+            foreach (CheckBox box in filter.Controls.Cast<Control>().SelectMany(g => g.Controls.Cast<Control>()).OfType<CheckBox>())
+                box.Checked = false;
+            foreach (string condition in conditions)
+            {
+                string[] parts = condition.Split(new[] { '=' }, 2);
+                Condition(filter, parts[0], parts.Length > 1 ? parts[1] : null);
+            }
+            form.GetType().GetField("_AdvancedMode", Any).SetValue(form, advanced);
+            form.CreateControl();
+            form.GetType().GetMethod("_FillDataGrid", Any).Invoke(form, null);
+            return form;
+        }
+
+        // The given column of each row shown, sorted.
+        static string[] Column(GarneNoForm form, string column) =>
+            ((DataGridView)Get(form, "_DataGridView")).Rows.Cast<DataGridViewRow>().Select(r => (string)r.Cells[column].Value).OrderBy(s => s).ToArray();
+
+        // Returns the MESSAGEIN of each row shown and the info label.
+        static string[] Fill(bool advanced, out string info, params string[] conditions)
+        {
             string[] rows = null;
             string label = null;
             RunUi(() =>
             {
-                using (GarneNoForm form = new GarneNoForm(DataBaseType.MySQL, Cs))
+                using (GarneNoForm form = MainForm(advanced, conditions))
                 {
-                    FilterForm filter = (FilterForm)Get(form, "_FilterForm");
-                    foreach (CheckBox box in filter.Controls.Cast<Control>().SelectMany(g => g.Controls.Cast<Control>()).OfType<CheckBox>())
-                        box.Checked = false;
-                    foreach (string condition in conditions)
-                    {
-                        string[] parts = condition.Split(new[] { '=' }, 2);
-                        Condition(filter, parts[0], parts.Length > 1 ? parts[1] : null);
-                    }
-                    form.GetType().GetField("_AdvancedMode", Any).SetValue(form, advanced);
-                    form.CreateControl();
-                    form.GetType().GetMethod("_FillDataGrid", Any).Invoke(form, null);
-                    DataGridView grid = (DataGridView)Get(form, "_DataGridView");
-                    rows = grid.Rows.Cast<DataGridViewRow>().Select(r => (string)r.Cells["MESSAGEIN"].Value).OrderBy(s => s).ToArray();
+                    rows = Column(form, "MESSAGEIN");
                     label = ((Label)Get(form, "_InfoLabel")).Text;
                 }
             });
@@ -175,6 +184,85 @@ namespace Tests.GarneNo
                 settingsType.GetMethod("Save").Invoke(settings, null);
                 load.Invoke(null, null);
             }
+        }
+
+        [Fact]
+        public void CopyPutsTheClickedCellsShownTextOnTheClipboard()
+        {
+            string[] copied = null;
+            RunUi(() =>
+            {
+                using (GarneNoForm form = MainForm(false, "IN=M002"))
+                {
+                    // The grid as it is on screen: Mono moves the current cell back when the handle is made later.
+                    Assert.NotEqual(IntPtr.Zero, ((DataGridView)Get(form, "_DataGridView")).Handle);
+                    copied = new[] { "PR", "TH" }.Select(column =>
+                    {
+                        DataGridView grid = (DataGridView)Get(form, "_DataGridView");
+                        form.GetType().GetMethod("_DataGridView_CellMouseDown", Any).Invoke(form, new object[] { grid,
+                            new DataGridViewCellMouseEventArgs(grid.Columns[column].Index, 0, 1, 1, new MouseEventArgs(MouseButtons.Right, 1, 1, 1, 0)) });
+                        ContextMenuStrip menu = (ContextMenuStrip)Get(form, "_ContextMenuStrip");
+                        menu.Items.Cast<ToolStripItem>().Single(item => item.Text == R("CopyText")).PerformClick();
+                        menu.Close();
+                        return Clipboard.GetText();
+                    }).ToArray();
+                }
+            });
+            Assert.Equal(new[] { R("PriorityHighText"), "O'Re\\ly report" }, copied);
+        }
+
+        [Fact]
+        public void AdvancedModeMenuItemListsARowPerFileAndComesBackAtTheNextStart()
+        {
+            Type settingsType = typeof(GarneNoForm).Assembly.GetType("GarneNo.net.Properties.Settings");
+            object settings = settingsType.GetProperty("Default").GetValue(null);
+            PropertyInfo mode = settingsType.GetProperty("AdvancedMode"), state = settingsType.GetProperty("State");
+            object savedMode = mode.GetValue(settings), savedState = state.GetValue(settings);
+            try
+            {
+                string[] files = null;
+                bool restored = false;
+                RunUi(() =>
+                {
+                    using (GarneNoForm form = MainForm(false))
+                    {
+                        ((ToolStripMenuItem)Get(form, "_AdvancedModeToolStripMenuItem")).PerformClick();
+                        files = Column(form, "FILENAME");
+                    }
+                    settingsType.GetMethod("Reload").Invoke(settings, null);
+                    using (GarneNoForm form = new GarneNoForm(DataBaseType.MySQL, Cs))
+                        restored = (bool)Get(form, "_AdvancedMode") && ((ToolStripMenuItem)Get(form, "_AdvancedModeToolStripMenuItem")).Checked;
+                });
+                Assert.Equal(new[] { "data.xls", "data.xls", "photo.jpg", "readme.doc", "report.txt", "report.txt" }, files);
+                Assert.True(restored);
+            }
+            finally
+            {
+                mode.SetValue(settings, savedMode);
+                state.SetValue(settings, savedState);
+                settingsType.GetMethod("Save").Invoke(settings, null);
+                typeof(GarneNoForm).Assembly.GetType("GarneNo.net.History.Manager").GetMethod("Load", Any).Invoke(null, null);
+            }
+        }
+
+        [Fact]
+        public void WithoutArbitraryDatesThePickersAreBoundedByTheArchive()
+        {
+            Assert.Null(Seeded);
+            string[] bounds = null;
+            GarneNoUi.RunUi(() =>
+            {
+                using (FilterForm filter = new FilterForm(DataBaseType.MySQL) { ConnectionString = Cs, AllowArbitraryDates = false })
+                    filter.ShowDialog();
+            }, form =>
+            {
+                bounds = new[] { "TimeReceiptFromKnot", "TimeReceiptByKnot", "FromMessageTimeCreation", "FromFileTimeCreation", "TimeReceiptByWithKnot" }
+                    .Select(key => (DateTimePicker)form.Controls.Find(key + "DateTimePicker", true)[0])
+                    .Select(picker => picker.MinDate.ToString("yyyyMMddHHmmss") + "-" + picker.MaxDate.ToString("yyyyMMddHHmmss")).ToArray();
+                ((Button)form.CancelButton).PerformClick();
+            });
+            Assert.Equal(new[] { "20240115103000-20240310090000", "20240115103000-20240310090000", "20240115102500-20240310085500",
+                "20240115100000-20240310080000", "20240115103500-20240310091000" }, bounds);
         }
     }
 }

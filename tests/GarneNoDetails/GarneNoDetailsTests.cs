@@ -14,7 +14,7 @@ using static Tests.GarneNoUi;
 
 namespace Tests.GarneNoDetails
 {
-    // Issue 5 of GarneNo.net against MariaDB (127.0.0.1:3306, user garneno), run under Xvfb (DISPLAY).
+    // GarneNo.net's details, copy, CSV, statistics and column settings against MariaDB (127.0.0.1:3306, user garneno), run under Xvfb (DISPLAY).
     public class GarneNoDetailsTests
     {
         static readonly string Cs = "Server=127.0.0.1;Port=3306;Database=garneno_details_tests;Uid=garneno;Pwd=garneno;SslMode=None;CharSet=utf8mb4";

@@ -14,7 +14,7 @@ using static Tests.GarneNoUi;
 
 namespace Tests.GarneNoSqlServer
 {
-    // Issue 6 of GarneNo.net: the SQL Server paths. No SQL Server here: the wizard is tried against a name that does not answer.
+    // The SQL Server paths of GarneNo.net. No SQL Server here: the wizard is tried against a name that does not answer.
     public class GarneNoSqlServerTests
     {
         static readonly Assembly Program = typeof(GarneNoForm).Assembly;
