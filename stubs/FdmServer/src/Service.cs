@@ -100,6 +100,11 @@ namespace FdmServer
             _Table = table;
         }
 
+        public override object InitializeLifetimeService()
+        {
+            return null;
+        }
+
         public void Ping()
         {
         }
