@@ -18,6 +18,10 @@ namespace Tests.GarneNo
     {
         static readonly string Cs = "Server=127.0.0.1;Port=3306;Database=garneno_tests;Uid=garneno;Pwd=garneno;SslMode=None;CharSet=utf8mb4";
         static readonly object Seeded = Seed();
+        // The program's per-user settings and the filter history read from them.
+        static readonly Type SettingsType = typeof(GarneNoForm).Assembly.GetType("GarneNo.net.Properties.Settings");
+        static readonly object Settings = SettingsType.GetProperty("Default").GetValue(null);
+        static readonly MethodInfo LoadHistory = typeof(GarneNoForm).Assembly.GetType("GarneNo.net.History.Manager").GetMethod("Load", Any);
 
         static object Seed()
         {
@@ -150,11 +154,8 @@ namespace Tests.GarneNo
         [Fact]
         public void LastFilterComesBackAtTheNextStart()
         {
-            Type settingsType = typeof(GarneNoForm).Assembly.GetType("GarneNo.net.Properties.Settings");
-            PropertyInfo state = settingsType.GetProperty("State");
-            object settings = settingsType.GetProperty("Default").GetValue(null);
-            MethodInfo load = typeof(GarneNoForm).Assembly.GetType("GarneNo.net.History.Manager").GetMethod("Load", Any);
-            object saved = state.GetValue(settings);
+            PropertyInfo state = SettingsType.GetProperty("State");
+            object saved = state.GetValue(Settings);
             try
             {
                 RunUi(() =>
@@ -167,8 +168,8 @@ namespace Tests.GarneNo
                         Assert.Equal(DialogResult.OK, filter.ShowDialog());
                     }
                 });
-                Assert.NotEqual(saved, state.GetValue(settings));
-                load.Invoke(null, null);
+                Assert.NotEqual(saved, state.GetValue(Settings));
+                LoadHistory.Invoke(null, null);
                 RunUi(() =>
                 {
                     using (FilterForm filter = new FilterForm(DataBaseType.MySQL))
@@ -180,9 +181,9 @@ namespace Tests.GarneNo
             }
             finally
             {
-                state.SetValue(settings, saved);
-                settingsType.GetMethod("Save").Invoke(settings, null);
-                load.Invoke(null, null);
+                state.SetValue(Settings, saved);
+                SettingsType.GetMethod("Save").Invoke(Settings, null);
+                LoadHistory.Invoke(null, null);
             }
         }
 
@@ -194,11 +195,11 @@ namespace Tests.GarneNo
             {
                 using (GarneNoForm form = MainForm(false, "IN=M002"))
                 {
+                    DataGridView grid = (DataGridView)Get(form, "_DataGridView");
                     // The grid as it is on screen: Mono moves the current cell back when the handle is made later.
-                    Assert.NotEqual(IntPtr.Zero, ((DataGridView)Get(form, "_DataGridView")).Handle);
+                    Assert.NotEqual(IntPtr.Zero, grid.Handle);
                     copied = new[] { "PR", "TH" }.Select(column =>
                     {
-                        DataGridView grid = (DataGridView)Get(form, "_DataGridView");
                         form.GetType().GetMethod("_DataGridView_CellMouseDown", Any).Invoke(form, new object[] { grid,
                             new DataGridViewCellMouseEventArgs(grid.Columns[column].Index, 0, 1, 1, new MouseEventArgs(MouseButtons.Right, 1, 1, 1, 0)) });
                         ContextMenuStrip menu = (ContextMenuStrip)Get(form, "_ContextMenuStrip");
@@ -214,10 +215,8 @@ namespace Tests.GarneNo
         [Fact]
         public void AdvancedModeMenuItemListsARowPerFileAndComesBackAtTheNextStart()
         {
-            Type settingsType = typeof(GarneNoForm).Assembly.GetType("GarneNo.net.Properties.Settings");
-            object settings = settingsType.GetProperty("Default").GetValue(null);
-            PropertyInfo mode = settingsType.GetProperty("AdvancedMode"), state = settingsType.GetProperty("State");
-            object savedMode = mode.GetValue(settings), savedState = state.GetValue(settings);
+            PropertyInfo mode = SettingsType.GetProperty("AdvancedMode"), state = SettingsType.GetProperty("State");
+            object savedMode = mode.GetValue(Settings), savedState = state.GetValue(Settings);
             try
             {
                 string[] files = null;
@@ -229,7 +228,7 @@ namespace Tests.GarneNo
                         ((ToolStripMenuItem)Get(form, "_AdvancedModeToolStripMenuItem")).PerformClick();
                         files = Column(form, "FILENAME");
                     }
-                    settingsType.GetMethod("Reload").Invoke(settings, null);
+                    SettingsType.GetMethod("Reload").Invoke(Settings, null);
                     using (GarneNoForm form = new GarneNoForm(DataBaseType.MySQL, Cs))
                         restored = (bool)Get(form, "_AdvancedMode") && ((ToolStripMenuItem)Get(form, "_AdvancedModeToolStripMenuItem")).Checked;
                 });
@@ -238,10 +237,10 @@ namespace Tests.GarneNo
             }
             finally
             {
-                mode.SetValue(settings, savedMode);
-                state.SetValue(settings, savedState);
-                settingsType.GetMethod("Save").Invoke(settings, null);
-                typeof(GarneNoForm).Assembly.GetType("GarneNo.net.History.Manager").GetMethod("Load", Any).Invoke(null, null);
+                mode.SetValue(Settings, savedMode);
+                state.SetValue(Settings, savedState);
+                SettingsType.GetMethod("Save").Invoke(Settings, null);
+                LoadHistory.Invoke(null, null);
             }
         }
 
