@@ -1,10 +1,8 @@
 using System;
-using System.Data.Common;
 using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using System.Threading;
 using System.Windows.Forms;
 using GarneNo.net;
 using Xunit;
