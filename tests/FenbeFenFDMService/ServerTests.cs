@@ -35,6 +35,9 @@ namespace Tests.FenbeFenFDMService
             // A first item that is a match pointing before the start of the output.
             byte[] corrupt = { 0x01, 0x00, 0x05 };
             Assert.Equal(-1, DataCompressionServices.Decompress(DataCompressionAlgorithm.Lzjb1024, corrupt, 0, corrupt.Length, new byte[10], 0, 10));
+            // Input that ends after one literal while ten bytes are expected.
+            byte[] truncated = { 0x00, 0x41, 0x42 };
+            Assert.Equal(-1, DataCompressionServices.Decompress(DataCompressionAlgorithm.Lzjb1024, truncated, 0, 2, new byte[10], 0, 10));
         }
 
         [Fact]

@@ -110,12 +110,15 @@ namespace FenbeFen_FDM_Service.Server.Algorithms.DataCompression
                 if ((copymask <<= 1) == (1 << NBBY))
                 {
                     copymask = 1;
-                    // src is not checked against s_count, so truncated input reads past the source
-                    // range.
+                    // Input that ends before the output is full is truncated, so corrupt.
+                    if (src >= s_count)
+                        return -1;
                     copymap = s[s_offset + src++];
                 }
                 if ((copymap & copymask) != 0)
                 {
+                    if (src + 1 >= s_count)
+                        return -1;
                     Int32 mlen = (s[s_offset + src] >> (NBBY - MATCH_BITS)) + MATCH_MIN;
                     // The two length bits of the first byte are masked off, leaving a 10-bit
                     // offset.
@@ -130,8 +133,10 @@ namespace FenbeFen_FDM_Service.Server.Algorithms.DataCompression
                     while (--mlen >= 0 && dst < d_count)
                         d[d_offset + dst++] = d[d_offset + cpy++];
                 }
-                else
+                else if (src < s_count)
                     d[d_offset + dst++] = s[s_offset + src++];
+                else
+                    return -1;
             }
             return 0;
         }
