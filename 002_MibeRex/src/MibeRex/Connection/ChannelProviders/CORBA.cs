@@ -17,12 +17,14 @@ namespace FenbeFen_FDM_Service.Connection.ChannelProviders {
     }
 
     /// <summary>
-    /// Only unregisters a channel this instance registered; the static flag stays set.
+    /// Only unregisters a channel this instance registered, and then clears the static flag so
+    /// that a later Provide registers a new one.
     /// </summary>
     public void Unprovide() {
       if (_Channel != null) {
         ChannelServices.UnregisterChannel(_Channel);
         _Channel = null;
+        CORBAChannelRegistered = false;
       }
     }
 
