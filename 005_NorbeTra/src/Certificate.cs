@@ -181,12 +181,14 @@ namespace NorbeTra
     {
       vers = 1;
 
-      int pos = subject.LastIndexOf('.');
+      // Only a ".V<number>" suffix is a version; any other dot belongs to the name.
+      int pos = subject.LastIndexOf(".V", StringComparison.Ordinal);
       if (pos >= 0)
       {
-        if (!int.TryParse(subject.Substring(pos + 2), out vers))
+        if (int.TryParse(subject.Substring(pos + 2), out vers))
+          subject = subject.Substring(0, pos);
+        else
           vers = 1;
-        subject = subject.Substring(0, pos);
       }
 
       return subject;

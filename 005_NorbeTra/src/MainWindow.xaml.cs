@@ -169,10 +169,11 @@ namespace NorbeTra
           Name, MessageBoxButton.YesNo, MessageBoxImage.Exclamation) == MessageBoxResult.Yes)
         {
           // Runs only after the operator confirms, because every subscriber of the node must then
-          // run Trust again.
+          // run Trust again. The confirmed certificate is kept, as a reload may change the selection.
+          var certificate = currentCertificate;
           ExecuteLongAction(() =>
           {
-            currentCertificate.New();
+            certificate.New();
           });
         }
       }
@@ -199,9 +200,10 @@ namespace NorbeTra
               Name, MessageBoxButton.YesNo, MessageBoxImage.Asterisk);
           if (res == MessageBoxResult.Yes)
           {
+            var certificate = currentCertificate;
             ExecuteLongAction(() =>
             {
-              currentCertificate.Update();
+              certificate.Update();
             });
           }
         }
@@ -237,9 +239,10 @@ namespace NorbeTra
           "\n\nВы хотите установить этот сертикат?", currentCertificate.Name, currentCertificate.Thumbprint),
           "Предупреждение", MessageBoxButton.YesNo) == MessageBoxResult.Yes)
         {
+          var certificate = currentCertificate;
           ExecuteLongAction(() =>
               {
-                currentCertificate.SetTrusted();
+                certificate.SetTrusted();
               });
         }
       }
@@ -275,9 +278,10 @@ namespace NorbeTra
           }
           if (res == MessageBoxResult.Yes)
           {
+            var certificate = currentCertificate;
             ExecuteLongAction(() =>
             {
-              currentCertificate.Delete();
+              certificate.Delete();
             });
           }
         }
@@ -452,14 +456,12 @@ namespace NorbeTra
 
     private void Sort(string sortBy, ListSortDirection direction)
     {
-      ICollectionView dataView =
-        CollectionViewSource.GetDefaultView(CertificateListView.ItemsSource);
-
-      // Only one sort key is ever active.
-      dataView.SortDescriptions.Clear();
+      // Only one sort key is ever active. It is kept on the view source, which sets it on the new
+      // view of each reload too.
+      CertificateViewSource.SortDescriptions.Clear();
       SortDescription sortDescription = new SortDescription(sortBy, direction);
-      dataView.SortDescriptions.Add(sortDescription);
-      dataView.Refresh();
+      CertificateViewSource.SortDescriptions.Add(sortDescription);
+      CertificateViewSource.View.Refresh();
     }
 
     private void Window_Closing(object sender, CancelEventArgs e)
@@ -481,8 +483,7 @@ namespace NorbeTra
         {
           // Starts with the event signalled, so the first call passes at once. Each later call
           // waits until the previous one calls Set, which makes reloads run one after another. Set
-          // is reached only if the block ends without an unhandled throw, so the exception handler
-          // must not throw.
+          // runs in the finally block, even when the exception handler throws.
           autoResetEvent.WaitOne();
           //Синхронно
           Dispatcher.Invoke(new Action(() =>
@@ -518,12 +519,15 @@ namespace NorbeTra
             HandleException(ex, System.Reflection.MethodBase.GetCurrentMethod().Name, false);
           }));
         }
-        //Синхронно
-        Dispatcher.Invoke(new Action(() =>
+        finally
         {
-          Mouse.OverrideCursor = null;
-        }));
-        autoResetEvent.Set();
+          //Синхронно
+          Dispatcher.Invoke(new Action(() =>
+          {
+            Mouse.OverrideCursor = null;
+          }));
+          autoResetEvent.Set();
+        }
       }).BeginInvoke(null, null);
     }
   }
