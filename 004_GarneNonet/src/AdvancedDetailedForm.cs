@@ -213,6 +213,7 @@ namespace GarneNo.net
                             // FPKUnpack takes the message number before the target folder, while
                             // FileUnpack in the files handler takes them the other way round.
                             FPK.FPKUnpack(fpkFileName, messageIN, Properties.Settings.Default.UnpackPath);
+                            Directory.Delete(Path.GetDirectoryName(fpkFileName), true);
                         }
                         else
                         {
@@ -309,6 +310,7 @@ namespace GarneNo.net
                             // FileUnpack takes the target folder before the message number, the
                             // reverse of FPKUnpack.
                             FPK.FileUnpack(fpkFileName, Properties.Settings.Default.UnpackPath, messageIN);
+                            Directory.Delete(Path.GetDirectoryName(fpkFileName), true);
                         }
                         else
                         {
@@ -378,17 +380,19 @@ namespace GarneNo.net
                             {
                                 // Each extraction gets a new GUID folder under TEMP so it cannot
                                 // collide with files from earlier unpacks. The folder must outlive
-                                // this method because the caller unpacks from the returned path.
+                                // this method because the caller unpacks from the returned path,
+                                // then deletes the folder.
                                 String tempDirectory = Path.Combine(Environment.GetEnvironmentVariable("TEMP"), Guid.NewGuid().ToString());
                                 Directory.CreateDirectory(tempDirectory);
 
                                 /* получаем ВПП из архива */
-                                zip.ExtractSelectedEntries(messageIn, null, tempDirectory);
-
-                                // The returned path is built from messageIn, not from the matched
-                                // entry name, while the match above accepts any entry name
-                                // containing messageIn.
-                                fpkFileName = Path.Combine(tempDirectory, messageIn);
+                                // The first matched entry is written into that folder under its
+                                // own name, wherever it lies in the archive.
+                                ZipEntry entry = zip[entries.First()];
+                                String entryPath = Path.Combine(tempDirectory, Path.GetFileName(entry.FileName));
+                                using (FileStream stream = File.Create(entryPath))
+                                    entry.Extract(stream);
+                                fpkFileName = entryPath;
 
                                 // The first archive holding the message wins, in the order
                                 // Directory.GetFiles returns them.
@@ -1461,14 +1465,16 @@ namespace GarneNo.net
         private void AdvancedDetailedForm_FormClosing(object sender, FormClosingEventArgs e)
         {
             /* запоминаем размещение, ширину и высоту */
-            Point location = Location;
-            // These values are saved on every close and restored in Load.
+            // These values are saved on every close and restored in Load; a minimized form keeps
+            // the bounds it is restored to.
+            Rectangle bounds = WindowState == FormWindowState.Minimized ? RestoreBounds : Bounds;
+            Point location = bounds.Location;
             Properties.Settings.Default.AdvancedDetailedFormLocation = location;
 
-            Int32 width = Width;
+            Int32 width = bounds.Width;
             Properties.Settings.Default.AdvancedDetailedFormWidth = width;
 
-            Int32 height = Height;
+            Int32 height = bounds.Height;
             Properties.Settings.Default.AdvancedDetailedFormHeight = height;
 
             Properties.Settings.Default.Save();

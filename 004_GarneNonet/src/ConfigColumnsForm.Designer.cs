@@ -72,6 +72,7 @@ namespace GarneNo.net
 			this._ColumnsDataGridView.RowHeadersVisible = false;
 			this._ColumnsDataGridView.SelectionMode = System.Windows.Forms.DataGridViewSelectionMode.CellSelect;
 			this._ColumnsDataGridView.CellClick += new System.Windows.Forms.DataGridViewCellEventHandler(this._ColumnsDataGridView_CellClick);
+			this._ColumnsDataGridView.CellEnter += new System.Windows.Forms.DataGridViewCellEventHandler(this._ColumnsDataGridView_CellClick);
 			this._ColumnsDataGridView.CellEndEdit += new System.Windows.Forms.DataGridViewCellEventHandler(this._ColumnsDataGridView_CellEndEdit);
 			this._ColumnsDataGridView.EditingControlShowing += new System.Windows.Forms.DataGridViewEditingControlShowingEventHandler(this._ColumnsDataGridView_EditingControlShowing);
 			// 

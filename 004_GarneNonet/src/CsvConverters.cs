@@ -180,9 +180,9 @@ namespace GarneNo.net
                 iCurrPos++;
             }
 
-            // End of input is fed through the "other character" column as '\0', so the final field
-            // gets flushed or an unclosed quote is detected.
-            iStateNum = aActionDecider[iStateNum][4];
+            // End of input is fed through the end-of-input column, so the final field gets flushed
+            // or an unclosed quote is detected.
+            iStateNum = aActionDecider[iStateNum][5];
             if (!PerformAction(
                 ref iStateNum,
                 '\0',
@@ -221,7 +221,8 @@ namespace GarneNo.net
             ref ArrayList alParsedCsv)
         {
             bool bSuccessParse = true;
-            bool bNotSubField = true;
+            // Items collected since the last field mean the current field is a subfield list.
+            bool bNotSubField = alSubField.Count == 0;
 
             switch (intCurrState)
             {
@@ -229,7 +230,14 @@ namespace GarneNo.net
                 case 0:
                     // State 0 finishes the current element, stores a copy of the collected list,
                     // and then empties the original for reuse.
-                    alRecord.Add(strElem.ToString());
+                    if (bNotSubField)
+                        alRecord.Add(strElem.ToString());
+                    else
+                    {
+                        alSubField.Add(strElem.ToString());
+                        alRecord.Add(alSubField.Clone());
+                        alSubField.Clear();
+                    }
                     strElem.Clear();
                     alParsedCsv.Add(alRecord.Clone() as ArrayList);
                     alRecord.Clear();

@@ -156,6 +156,7 @@ namespace GarneNo.net
 						{
 							// Распаковать
 							FPK.FPKUnpack(fpkInArchive, messageIn, Properties.Settings.Default.UnpackPath);
+							Directory.Delete(Path.GetDirectoryName(fpkInArchive), true);
 						}
 					}
 					else
@@ -233,6 +234,7 @@ namespace GarneNo.net
 							// FileUnpack takes the target folder before messageIn, the reverse
 							// order of FPKUnpack's arguments.
 							FPK.FileUnpack(fpkInArchive, Properties.Settings.Default.UnpackPath, messageIn);
+							Directory.Delete(Path.GetDirectoryName(fpkInArchive), true);
 						}
 					}
 					else
@@ -284,10 +286,15 @@ namespace GarneNo.net
 							if (foundEntry == true)
 							{
 								// Распакуем только его
+								// The first matched entry goes into a folder of its own, which the
+								// caller deletes once it has unpacked the copy.
 								String tempDirPath = Path.Combine(Environment.GetEnvironmentVariable("TEMP"), Guid.NewGuid().ToString());
 								Directory.CreateDirectory(tempDirPath);
-								zf.ExtractSelectedEntries(messageIn, null, tempDirPath);
-								fpkPath = Path.Combine(tempDirPath, messageIn);
+								ZipEntry entry = zf[selectEntries.First()];
+								String entryPath = Path.Combine(tempDirPath, Path.GetFileName(entry.FileName));
+								using (FileStream stream = File.Create(entryPath))
+									entry.Extract(stream);
+								fpkPath = entryPath;
 								// The first matching archive in the order GetFiles returns them
 								// wins.
 								break;
@@ -883,14 +890,15 @@ namespace GarneNo.net
 		// Происходит перед закрытием формы. Запомним позицию и размер в конфигураторе
 		private void DetailedForm_FormClosing(Object sender, FormClosingEventArgs e)
 		{
-			// Сохраним позицию
-			Point location = Location;
+			// Сохраним позицию: for a minimized form, the one it is restored to
+			Rectangle bounds = WindowState == FormWindowState.Minimized ? RestoreBounds : Bounds;
+			Point location = bounds.Location;
 			Properties.Settings.Default.DetailedFormLocation = location;
 			// Сохраним размер панельки
-			Int32 width = Width;
+			Int32 width = bounds.Width;
 			Properties.Settings.Default.DetailedFormWidth = width;
 			// Сохраним размер панельки
-			Int32 height = Height;
+			Int32 height = bounds.Height;
 			Properties.Settings.Default.DetailedFormHeight = height;
 
 			Properties.Settings.Default.Save();

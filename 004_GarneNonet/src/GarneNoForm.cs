@@ -1813,6 +1813,7 @@ namespace GarneNo.net
                 // The new connection string is saved as the default for later starts. After that
                 // the filter is reopened for the new database.
                 Properties.Settings.Default.ConnectionString = this._ConnectionString = garneNoWizard.ConnectionString;
+                this._WorkingDatabaseName = ManageConnectionString.GetInitialCatalog(this._ConnectionString);
 
                 Properties.Settings.Default.Save();
             }
@@ -2221,6 +2222,7 @@ namespace GarneNo.net
                             // A package found only in an archive is unpacked from its temporary
                             // extracted copy, not from the archive itself.
                             FPK.FPKUnpack(path, messageIn, Properties.Settings.Default.UnpackPath);
+                            Directory.Delete(Path.GetDirectoryName(path), true);
                         }
                     }
                     else
@@ -2270,9 +2272,8 @@ namespace GarneNo.net
                         using (ZipFile zip = new ZipFile(pathArc))
                         {
                             bool isExist = false;
-                            // Existence is tested by substring on entry names, but extraction
-                            // below selects by the MESSAGEIN text itself. The returned path
-                            // assumes the entry sits at the archive root under exactly that name.
+                            // Existence is tested by substring on entry names, and the first
+                            // matching entry is the one extracted.
                             IEnumerable<string> values = zip.EntryFileNames.Where((x) => x.Contains(messageIn));
                             if (values != null && values.Count() > 0)
                             {
@@ -2282,13 +2283,17 @@ namespace GarneNo.net
                             if (isExist)
                             {
                                 // Each hit is extracted into its own new GUID-named folder under
-                                // TEMP. Two messages with the same entry name therefore never
-                                // overwrite each other.
+                                // TEMP, under its own name wherever it lies in the archive. Two
+                                // messages with the same entry name therefore never overwrite each
+                                // other, and the caller deletes the folder once it has unpacked.
                                 string pathTempDir = Path.Combine(Environment.GetEnvironmentVariable("TEMP"), Guid.NewGuid().ToString());
                                 Directory.CreateDirectory(pathTempDir);
-                                zip.ExtractSelectedEntries(messageIn, null, pathTempDir);
+                                ZipEntry entry = zip[values.First()];
+                                string entryPath = Path.Combine(pathTempDir, Path.GetFileName(entry.FileName));
+                                using (FileStream stream = File.Create(entryPath))
+                                    entry.Extract(stream);
 
-                                result = Path.Combine(pathTempDir, messageIn);
+                                result = entryPath;
                                 break;
                             }
                         }
@@ -2388,6 +2393,7 @@ namespace GarneNo.net
                             // The argument order of FileUnpack differs from FPKUnpack, with the
                             // target folder before MESSAGEIN.
                             FPK.FileUnpack(path, Properties.Settings.Default.UnpackPath, messageIn);
+                            Directory.Delete(Path.GetDirectoryName(path), true);
                         }
                     }
                     else
@@ -2489,6 +2495,7 @@ namespace GarneNo.net
                                 }
                                 
                                 FPK.FPKUnpack(path, messageIn, Properties.Settings.Default.UnpackPath);
+                                Directory.Delete(Path.GetDirectoryName(path), true);
                                 messages++;
                             }
                             else
@@ -2612,6 +2619,7 @@ namespace GarneNo.net
                                 // FileUnpack returns the number of files written for this message.
                                 // The total is the sum over all rows.
                                 int unpackFiles = FPK.FileUnpack(path, Properties.Settings.Default.UnpackPath, messageIn);
+                                Directory.Delete(Path.GetDirectoryName(path), true);
                                 files += unpackFiles;
                             }
                             else
@@ -2698,13 +2706,16 @@ namespace GarneNo.net
                     break;
 
             }
-            Point mainFormLocation = this.Location;
+            // A minimized window's place and size are not those it is restored to, so its normal
+            // bounds are kept instead.
+            Rectangle bounds = this.WindowState == FormWindowState.Minimized ? this.RestoreBounds : this.Bounds;
+            Point mainFormLocation = bounds.Location;
             Properties.Settings.Default.MainFormLocation = mainFormLocation;
 
-            int mainFormWidth = this.Width;
+            int mainFormWidth = bounds.Width;
             Properties.Settings.Default.MainFormWidth = mainFormWidth;
 
-            int mainFormHeight = this.Height;
+            int mainFormHeight = bounds.Height;
             Properties.Settings.Default.MainFormHeight = mainFormHeight;
 
             Properties.Settings.Default.Save();

@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
@@ -140,6 +141,20 @@ namespace Tests.GarneNoDetails
         }
 
         [Fact]
+        public void CsvParserReadsBackWhatCsvCombineWrites()
+        {
+            ArrayList parsed = new ArrayList();
+            string error = null;
+            string line = CsvConverters.CsvCombine(new ArrayList {
+                "n", new ArrayList { "x", "y" }, "z", new ArrayList { "u", "v" } });
+            Assert.True(CsvConverters.CsvParser(line, ref parsed, ref error));
+            Assert.Equal(new[] { "n|x,y|z|u,v" }, parsed.Cast<ArrayList>().Select(record => string.Join("|", record.Cast<object>()
+                .Select(field => field is ArrayList ? string.Join(",", ((ArrayList)field).Cast<string>()) : (string)field))));
+            // A quote opened and never closed.
+            Assert.False(CsvConverters.CsvParser("\"n", ref parsed, ref error));
+        }
+
+        [Fact]
         public void StatisticsCountEachMessageOnceInBothModes()
         {
             foreach (bool advanced in new[] { false, true })
@@ -199,7 +214,10 @@ namespace Tests.GarneNoDetails
                 Assert.Equal(new[] { "MESSAGEIN", "IT", "ST" }, Rows(grid, "FieldColumn").Take(3));
                 Edit(grid, 1, 1, "Arrived");
                 Edit(grid, 3, 2, false);
+                // A lower row clicked, then the top row reached by the keyboard: there is nothing to move up.
+                Call(form, "_ColumnsDataGridView_CellClick", grid, new DataGridViewCellEventArgs(0, 2));
                 grid.CurrentCell = grid[0, 0];
+                Assert.False(((Button)Get(form, "_UpButton")).Enabled);
                 ((Button)Get(form, "_DownButton")).PerformClick();
                 ((Button)Get(form, "_OKButton")).PerformClick();
             });

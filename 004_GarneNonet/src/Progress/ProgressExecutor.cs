@@ -125,6 +125,8 @@ namespace GarneNo.net.Progress
             var currentUICulture = Thread.CurrentThread.CurrentUICulture;
 
             Exception exception = null;
+            // A fast success of an earlier run must not skip this one.
+            this._NoShow = false;
 
             // The worker closes the dialog through Invoke, which needs the form's handle, so it is
             // created here, before the worker can finish.
@@ -139,7 +141,7 @@ namespace GarneNo.net.Progress
                 try {
                     // Exceptions are caught here and kept in exception, then rethrown on the
                     // calling thread after the dialog closes.
-                    d.DynamicInvoke();
+                    d();
 
                     // Set only on success; a fast success lets the caller skip showing the dialog.
                     this._NoShow = true;

@@ -166,7 +166,7 @@ namespace GarneNo.net.Wizard.Pages
 		}
 		/// <summary>
 		/// Completion is set after both success and failure, but not after an abort, because the
-		/// abort path sets it itself.
+		/// abort path sets it itself. An attempt that a newer one has replaced reports nothing.
 		/// </summary>
 		private void _TheEntryPointOfThreadOfConnection()
 		{
@@ -192,7 +192,13 @@ namespace GarneNo.net.Wizard.Pages
 			}
 			catch (Exception exception)
 			{
-				_ConnectionError = exception;
+				if (_ConnectionThread == Thread.CurrentThread)
+					_ConnectionError = exception;
+			}
+			lock (this)
+			{
+				if (_ConnectionThread != Thread.CurrentThread)
+					return;
 			}
 		ConnectionCompleted = true;
 		}

@@ -161,10 +161,11 @@ namespace GarneNo.net.Wizard.Pages
                     }
                 }
             }
-            finally {
-                // Cleared even when the query throws, so a stale flag cannot make the next run
-                // repeat its query.
+            catch {
+                // Cleared when the query throws, so a stale flag cannot make the next run repeat
+                // its query. After a success a request that came late is left for completion.
                 this._ResultingOnTheBackgroundListOfDatabaseObsolete = false;
+                throw;
             }
         }
 
@@ -174,13 +175,21 @@ namespace GarneNo.net.Wizard.Pages
 
         private void _GetOfExistingDatabasesBackgroundWorker_RunWorkerCompleted(
           object sender, RunWorkerCompletedEventArgs e) {
+            // Server settings changed after the worker's last check: the list is read again.
+            if (e.Error == null && this._ResultingOnTheBackgroundListOfDatabaseObsolete) {
+                this._ResultingOnTheBackgroundListOfDatabaseObsolete = false;
+                this._RefreshListExistingDatabases();
+                return;
+            }
+
             // On failure the list is set to null, which makes the next ShowPage start a new
-            // listing.
+            // listing, and the failure is reported.
             if (e.Error == null) {
                 this._ExistingDatabases = (string[])e.Result;
             }
             else {
                 this._ExistingDatabases = null;
+                this.GenerateEventOfUndetectedDatabase(EventArgs.Empty);
             }
 
             this._RefreshStateListOfExistingDatabases();
@@ -310,9 +319,9 @@ namespace GarneNo.net.Wizard.Pages
         public void BeginTransaction() {
             this._MakeSureThatTheTransactionIsNotStarted();
 
-            // The connection string is saved at begin so the state before Perform is kept for the
-            // duration of the transaction.
-            this._PreviousConnectionString = this.ConnectionString;
+            // The wizard's connection string is saved at begin so the state before Perform is kept
+            // for the duration of the transaction, and a rollback restores it.
+            this._PreviousConnectionString = ((GarneNoWizard)this.Master).ConnectionString;
 
             this._TransactionIsStarted = true;
         }
@@ -330,12 +339,13 @@ namespace GarneNo.net.Wizard.Pages
         }
 
         /// <summary>
-        /// Rollback only clears the transaction state; it does not write _PreviousConnectionString
-        /// back to the wizard.
+        /// Rollback writes _PreviousConnectionString back to the wizard, then clears the
+        /// transaction state.
         /// </summary>
         public void RollbackTransaction() {
             this._MakeSureThatTheTransactionIsStarted();
 
+            ((GarneNoWizard)this.Master).ConnectionString = this._PreviousConnectionString;
             this._ForgetTransaction();
         }
 
