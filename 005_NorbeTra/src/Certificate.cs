@@ -181,14 +181,12 @@ namespace NorbeTra
     {
       vers = 1;
 
-      // Only a ".V<number>" suffix is a version; any other dot belongs to the name.
-      int pos = subject.LastIndexOf(".V", StringComparison.Ordinal);
+      int pos = subject.LastIndexOf('.');
       if (pos >= 0)
       {
-        if (int.TryParse(subject.Substring(pos + 2), out vers))
-          subject = subject.Substring(0, pos);
-        else
+        if (!int.TryParse(subject.Substring(pos + 2), out vers))
           vers = 1;
+        subject = subject.Substring(0, pos);
       }
 
       return subject;

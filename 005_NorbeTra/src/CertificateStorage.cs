@@ -27,7 +27,6 @@ namespace NorbeTra
           certificates.RemoveAll(item => item.Name == certificate.Name && item.Vers < certificate.Vers);
           if (certificates.FindIndex(item => item.Name == certificate.Name) < 0) certificates.Add(certificate);
         }
-        store.Close();
       }
       catch (Exception) {}
 
@@ -43,7 +42,6 @@ namespace NorbeTra
           certificates.RemoveAll(item => item.Name == certificate.Name && (item.IsTrustedStore || item.Vers < certificate.Vers));
           if (certificates.FindIndex(item => item.Name == certificate.Name) < 0) certificates.Add(certificate);
         }
-        store.Close();
 
         certificates.Sort((a, b) => (a.IsPrivate != b.IsPrivate) ? (a.IsPrivate ? -1 : 1) : a.Name.CompareTo(b.Name));
       }

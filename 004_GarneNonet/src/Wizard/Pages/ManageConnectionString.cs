@@ -133,9 +133,8 @@ namespace GarneNo.net.Wizard.Pages
             return RemoveInitialCatalog(connectionString);
         }
         /// <summary>
-        /// Case-insensitive prefix match against "(local)", or this machine's name alone or
-        /// before an instance or port. Example: "(local)\SQLEXPRESS" returns true. A null name
-        /// throws.
+        /// Case-insensitive prefix match against "(local)" or this machine's name. Example:
+        /// "(local)\SQLEXPRESS" returns true. A null name throws.
         /// </summary>
         public static Boolean IsLocalServer(String serverName)
         {
@@ -145,7 +144,7 @@ namespace GarneNo.net.Wizard.Pages
                 return true;
             }
             String nameMachine = Environment.MachineName.ToUpperInvariant();
-            return serverName == nameMachine || serverName.StartsWith(nameMachine + "\\") || serverName.StartsWith(nameMachine + ",");
+            return serverName.StartsWith(nameMachine);
         }
         public static class Parameters
         {
