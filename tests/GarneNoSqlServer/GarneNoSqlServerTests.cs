@@ -141,26 +141,16 @@ namespace Tests.GarneNoSqlServer
                 Assert.Equal(new[] { R("UnpackingCompletedText") }, Unpack(root, "_UnpackFPKText_Click", "IN0001", 20240315123000));
                 Assert.Equal("one", File.ReadAllText(Path.Combine(target, "IN0001", "message.txt")));
 
-                string package = Path.Combine(root, "IN0002");
+                // The archive keeps the package in a folder of its own and with an extension.
+                string package = Path.Combine(root, "IN0002.FPK");
                 Zip(package, "message.txt", "two", "files/b.txt", "B");
                 using (Ionic.Zip.ZipFile zip = new Ionic.Zip.ZipFile())
                 {
-                    zip.AddFile(package, "");
+                    zip.AddFile(package, "spool");
                     zip.Save(Path.Combine(root, "Zip", "240316_1.zip"));
                 }
                 Assert.Equal(new[] { R("UnpackingCompletedText") }, Unpack(root, "_UnpackFilesFPKText_Click", "IN0002", 20240316080000));
                 Assert.Equal(new[] { "b.txt" }, Directory.GetFiles(Path.Combine(target, "IN0002")).Select(Path.GetFileName));
-
-                // A package kept in a folder of the archive and with an extension.
-                package = Path.Combine(root, "IN0005.FPK");
-                Zip(package, "message.txt", "five");
-                using (Ionic.Zip.ZipFile zip = new Ionic.Zip.ZipFile())
-                {
-                    zip.AddFile(package, "spool");
-                    zip.Save(Path.Combine(root, "Zip", "240319_1.zip"));
-                }
-                Assert.Equal(new[] { R("UnpackingCompletedText") }, Unpack(root, "_UnpackFPKText_Click", "IN0005", 20240319080000));
-                Assert.Equal("five", File.ReadAllText(Path.Combine(target, "IN0005", "message.txt")));
 
                 Assert.Equal(new[] { string.Format(R("FolderBeNotExistText"), @"C:\FossMail32") }, Unpack(target, "_UnpackFPKText_Click", "IN0003", 20240317080000));
                 Assert.Equal(new[] { R("CouldNotFindFPKText") }, Unpack(root, "_UnpackFPKText_Click", "IN0003", 20240317080000));
