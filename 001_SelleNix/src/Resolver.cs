@@ -76,16 +76,13 @@ namespace SelleNix
 
             StringBuilder serverAddress = new StringBuilder();
             serverAddress.AppendFormat(
-                "SafeSerialization=true;Authentication=Digest;{2}=iiop://{0}:{1}/Authentication",
+                "SafeSerialization=true;Authentication=Digest;URL=iiop://{0}:{1}/Authentication",
                 serverName,
-                serverPort,
-                "URL");
+                serverPort);
 
             _Connection = new FenbeFen_FDM_Service.Connection.Connection(serverAddress.ToString());
 
-            int status = _Connection.Connect();
-
-            return (status);
+            return (_Connection.Connect());
         }
         /// <summary>
         /// Fails with -100 when no session exists; the caller must have called Init first, since
