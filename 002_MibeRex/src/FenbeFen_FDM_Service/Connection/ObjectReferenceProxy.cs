@@ -23,12 +23,12 @@ namespace FenbeFen_FDM_Service.Connection
         /// </summary>
         class MethodReturnMessage : IMethodReturnMessage
         {
-            IMethodReturnMessage _BasicalMethodReturnMessage;
+            IMethodReturnMessage _BaseMethodReturnMessage;
             object _ReturnValue;
 
-            public MethodReturnMessage(IMethodReturnMessage _basicalMethodReturnMessage, object returnValue)
+            public MethodReturnMessage(IMethodReturnMessage baseMethodReturnMessage, object returnValue)
             {
-                _BasicalMethodReturnMessage = _basicalMethodReturnMessage;
+                _BaseMethodReturnMessage = baseMethodReturnMessage;
                 _ReturnValue = returnValue;
             }
 
@@ -38,25 +38,25 @@ namespace FenbeFen_FDM_Service.Connection
             {
                 get 
                 {
-                    return _BasicalMethodReturnMessage.Exception;
+                    return _BaseMethodReturnMessage.Exception;
                 }
             }
 
             public object GetOutArg(int argNum)
             {
-                return _BasicalMethodReturnMessage.GetOutArg(argNum);
+                return _BaseMethodReturnMessage.GetOutArg(argNum);
             }
 
             public string GetOutArgName(int index)
             {
-                return _BasicalMethodReturnMessage.GetOutArgName(index);
+                return _BaseMethodReturnMessage.GetOutArgName(index);
             }
 
             public int OutArgCount
             {
                 get 
                 {
-                    return _BasicalMethodReturnMessage.OutArgCount;
+                    return _BaseMethodReturnMessage.OutArgCount;
                 }
             }
 
@@ -64,7 +64,7 @@ namespace FenbeFen_FDM_Service.Connection
             {
                 get 
                 {
-                    return _BasicalMethodReturnMessage.OutArgs;
+                    return _BaseMethodReturnMessage.OutArgs;
                 }
             }
 
@@ -84,7 +84,7 @@ namespace FenbeFen_FDM_Service.Connection
             {
                 get 
                 {
-                    return _BasicalMethodReturnMessage.ArgCount;
+                    return _BaseMethodReturnMessage.ArgCount;
                 }
             }
 
@@ -92,25 +92,25 @@ namespace FenbeFen_FDM_Service.Connection
             {
                 get 
                 {
-                    return _BasicalMethodReturnMessage.Args;
+                    return _BaseMethodReturnMessage.Args;
                 }
             }
 
             public object GetArg(int argNum)
             {
-                return _BasicalMethodReturnMessage.GetArg(argNum);
+                return _BaseMethodReturnMessage.GetArg(argNum);
             }
 
             public string GetArgName(int index)
             {
-                return _BasicalMethodReturnMessage.GetArgName(index);
+                return _BaseMethodReturnMessage.GetArgName(index);
             }
 
             public bool HasVarArgs
             {
                 get 
                 {
-                    return _BasicalMethodReturnMessage.HasVarArgs;
+                    return _BaseMethodReturnMessage.HasVarArgs;
                 }
             }
 
@@ -118,7 +118,7 @@ namespace FenbeFen_FDM_Service.Connection
             {
                 get 
                 {
-                    return _BasicalMethodReturnMessage.LogicalCallContext;
+                    return _BaseMethodReturnMessage.LogicalCallContext;
                 }
             }
 
@@ -126,7 +126,7 @@ namespace FenbeFen_FDM_Service.Connection
             {
                 get 
                 {
-                    return _BasicalMethodReturnMessage.MethodBase;
+                    return _BaseMethodReturnMessage.MethodBase;
                 }
             }
 
@@ -134,7 +134,7 @@ namespace FenbeFen_FDM_Service.Connection
             {
                 get 
                 {
-                    return _BasicalMethodReturnMessage.MethodName;
+                    return _BaseMethodReturnMessage.MethodName;
                 }
             }
 
@@ -142,7 +142,7 @@ namespace FenbeFen_FDM_Service.Connection
             {
                 get 
                 {
-                    return _BasicalMethodReturnMessage.MethodSignature;
+                    return _BaseMethodReturnMessage.MethodSignature;
                 }
             }
 
@@ -150,7 +150,7 @@ namespace FenbeFen_FDM_Service.Connection
             {
                 get 
                 {
-                    return _BasicalMethodReturnMessage.TypeName;
+                    return _BaseMethodReturnMessage.TypeName;
                 }
             }
 
@@ -158,7 +158,7 @@ namespace FenbeFen_FDM_Service.Connection
             {
                 get 
                 {
-                    return _BasicalMethodReturnMessage.Uri;
+                    return _BaseMethodReturnMessage.Uri;
                 }
             }
 
@@ -170,7 +170,7 @@ namespace FenbeFen_FDM_Service.Connection
             {
                 get 
                 {
-                    return _BasicalMethodReturnMessage.Properties;
+                    return _BaseMethodReturnMessage.Properties;
                 }
             }
 
@@ -242,14 +242,14 @@ namespace FenbeFen_FDM_Service.Connection
         }
 
         RealProxy _DownlevelRealProxy;
-        string _PrefferedURLSchemeHostPortPart;
+        string _PreferredURLSchemeHostPortPart;
         IRemotingTypeInfo _RemotingTypeInfo;
 
         ObjectReferenceProxy(object objectReference, RealProxy realProxy)
             : base(realProxy.GetProxiedType())
         {
             var objectUri = RemotingServices.GetObjectUri((MarshalByRefObject)objectReference);
-            _PrefferedURLSchemeHostPortPart = URL.GetSchemeHostPortPart(objectUri);
+            _PreferredURLSchemeHostPortPart = URL.GetSchemeHostPortPart(objectUri);
             // The first wrapped reference defines the preferred address, so its own channel data
             // is not reordered.
             _Initialize(objectReference, realProxy, false);
@@ -260,7 +260,7 @@ namespace FenbeFen_FDM_Service.Connection
         {
             // A proxy for a returned object inherits the preferred address from the proxy that
             // returned it, not from its own URI.
-            _PrefferedURLSchemeHostPortPart = objectReferenceProxy._PrefferedURLSchemeHostPortPart;
+            _PreferredURLSchemeHostPortPart = objectReferenceProxy._PreferredURLSchemeHostPortPart;
             _Initialize(objectReference, realProxy, true);
         }
 
@@ -299,7 +299,7 @@ namespace FenbeFen_FDM_Service.Connection
                             // The match is on the whole scheme-host-port string. A URL list [a, b,
                             // P] becomes [P, b, a] because two entries swap places rather than
                             // rotate.
-                            var index = Array.IndexOf(urls, _PrefferedURLSchemeHostPortPart);
+                            var index = Array.IndexOf(urls, _PreferredURLSchemeHostPortPart);
                             if (index != -1)
                             {
                                 if (index != 0)
@@ -354,7 +354,7 @@ namespace FenbeFen_FDM_Service.Connection
         /// <summary>
         /// Checks that the downlevel RealProxy can be used to obtain type info .
         /// </summary>
-        private void _ValidateRemotingTypeInfoExistance()
+        private void _ValidateRemotingTypeInfoExistence()
         {
             // Throws InvalidOperationException when the inner proxy does not implement
             // IRemotingTypeInfo.
@@ -367,7 +367,7 @@ namespace FenbeFen_FDM_Service.Connection
         [SecurityPermissionAttribute(SecurityAction.LinkDemand, Flags = SecurityPermissionFlag.Infrastructure)]
         public bool CanCastTo(Type fromType, object o)
         {
-            _ValidateRemotingTypeInfoExistance();
+            _ValidateRemotingTypeInfoExistence();
 
             return _RemotingTypeInfo.CanCastTo(fromType, o);
         }
@@ -377,14 +377,14 @@ namespace FenbeFen_FDM_Service.Connection
             [SecurityPermissionAttribute(SecurityAction.LinkDemand, Flags = SecurityPermissionFlag.Infrastructure)]
             get
             {
-                _ValidateRemotingTypeInfoExistance();
+                _ValidateRemotingTypeInfoExistence();
 
                 return _RemotingTypeInfo.TypeName;
             }
             [SecurityPermissionAttribute(SecurityAction.LinkDemand, Flags = SecurityPermissionFlag.Infrastructure)]
             set
             {
-                _ValidateRemotingTypeInfoExistance();
+                _ValidateRemotingTypeInfoExistence();
 
                 _RemotingTypeInfo.TypeName = value;
             }
