@@ -23,9 +23,8 @@ namespace FenbeFen_FDM_Service.Server.ApplicationDomain
             // gives an empty path.
             for (int i = 0; i < dirs.Length; i++)
                 str.Append(dirs[i] + ";");
-            string privateBinPath = str.ToString();
             // Set all private bin paths.
-            domainSetup.PrivateBinPath = privateBinPath;
+            domainSetup.PrivateBinPath = str.ToString();
         }
     }
 }
