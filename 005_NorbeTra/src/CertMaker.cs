@@ -22,7 +22,7 @@ namespace NorbeTra
 
       extensions.Add(new X509BasicConstraintsExtension(true, false, 0, false));
 
-      var certificate = CertLib.CertificateGenerator.CreateSelfSignedCertificate(new CertLib.CertificateGenerationRequest
+      return CertLib.CertificateGenerator.CreateSelfSignedCertificate(new CertLib.CertificateGenerationRequest
       {
         Subject = subjectName,
         Parameters = keyContainerParams,
@@ -31,8 +31,6 @@ namespace NorbeTra
         KeySize = 2048,
         Extensions = extensions
       });
-
-      return certificate;
     }
 
     public static X509Certificate2 IssueCertificate(string subjectName, X509Certificate2 issuerCertificate, TimeSpan expirationLength)

@@ -50,18 +50,18 @@ namespace NorbeTra
 
       chain.ChainPolicy.ExtraStore.AddRange(store.Certificates);
 
-      bool isBuilded = chain.Build(x509certificate);
+      bool isBuilt = chain.Build(x509certificate);
       VerifyError = string.Empty;
-      DateTime utcNow = DateTime.Now;
-      bool isTimeValide = x509certificate.NotBefore <= utcNow && utcNow <= x509certificate.NotAfter;
+      DateTime now = DateTime.Now;
+      bool isTimeValid = x509certificate.NotBefore <= now && now <= x509certificate.NotAfter;
 
-      if (!isBuilded)
+      if (!isBuilt)
       {
         foreach (X509ChainStatus chainStatus in chain.ChainStatus)
         {
           if (chainStatus.Status != X509ChainStatusFlags.UntrustedRoot &&
               chainStatus.Status != X509ChainStatusFlags.InvalidBasicConstraints &&
-              !(chainStatus.Status == X509ChainStatusFlags.NotTimeValid&& isTimeValide)
+              !(chainStatus.Status == X509ChainStatusFlags.NotTimeValid&& isTimeValid)
             )
           {
             VerifyError += chainStatus.StatusInformation + "\n";
@@ -73,7 +73,7 @@ namespace NorbeTra
       {
         int count = 0;
 
-        foreach (X509ChainElement chainElement in chain.ChainElements.Cast<X509ChainElement>())
+        foreach (X509ChainElement chainElement in chain.ChainElements)
         {
           if (IsExist(chainElement.Certificate))
           {
@@ -94,7 +94,7 @@ namespace NorbeTra
         if (string.IsNullOrEmpty(State))
         {
           State = "ОК";
-          TimeSpan timeSpan = x509certificate.NotAfter - utcNow;
+          TimeSpan timeSpan = x509certificate.NotAfter - now;
 
           if (timeSpan.Days < WarningDays)
           {
@@ -129,7 +129,7 @@ namespace NorbeTra
     public bool IsPrivate { get {return x509certificate.HasPrivateKey; } }
     public string Thumbprint { get; private set; }
     public string ExpirationDate { get { return x509certificate.GetExpirationDateString(); } }
-    public DateTime NoAfter { get { return x509certificate.NotAfter; } }
+    public DateTime NotAfter { get { return x509certificate.NotAfter; } }
 
 
     public string VerifyError { get; private set; }
@@ -194,14 +194,13 @@ namespace NorbeTra
 
     TimeSpan GetExpirationLength()
     {
-      DateTime utcNow = DateTime.Now.Date;
-      TimeSpan expirationLength = utcNow.AddYears(1) - utcNow;
+      DateTime today = DateTime.Now.Date;
+      TimeSpan expirationLength = today.AddYears(1) - today;
 
-      TimeSpan passedTime =  x509certificate.NotAfter - DateTime.Now;
-      if (passedTime.Days < WarningDays)
+      TimeSpan remainingTime =  x509certificate.NotAfter - DateTime.Now;
+      if (remainingTime.Days < WarningDays)
       {
-        DateTime notAfter = this.NoAfter.Date;
-        expirationLength = notAfter.AddYears(1) - utcNow;
+        expirationLength = this.NotAfter.Date.AddYears(1) - today;
       }
 
       return expirationLength;
@@ -213,14 +212,14 @@ namespace NorbeTra
 
       vers ++;
 
-      X509Certificate2 x509certificateV2  = NorbeTra.CertMaker.IssueCertificate(
+      X509Certificate2 nextCertificate  = NorbeTra.CertMaker.IssueCertificate(
                                                     Subject + ".V" + vers, x509certificate, GetExpirationLength());
 
       X509Store store = new X509Store(Properties.Settings.Default.TrustedStore, Properties.Settings.Default.StoreLocation);
       store.Open(OpenFlags.ReadWrite);
 
 
-      x509certificate = x509certificateV2;
+      x509certificate = nextCertificate;
       foreach (X509Certificate2 crt in store.Certificates)
       {
         int oldVers = 1;
@@ -248,12 +247,10 @@ namespace NorbeTra
 
       vers++;
 
-      X509Certificate2 x509certificateV  = NorbeTra.CertMaker.CreateSelfSignedCertificate(name + ".V" + vers, GetExpirationLength());
-
-      _update(Properties.Settings.Default.TrustedStore, x509certificateV);
+      ReplaceInStore(Properties.Settings.Default.TrustedStore, NorbeTra.CertMaker.CreateSelfSignedCertificate(name + ".V" + vers, GetExpirationLength()));
     }
 
-    private void _update(string storeName, X509Certificate2 certificate = null)
+    private void ReplaceInStore(string storeName, X509Certificate2 certificate = null)
     {
       X509Store store = new X509Store(storeName, Properties.Settings.Default.StoreLocation);
       store.Open(OpenFlags.ReadWrite);
@@ -282,14 +279,14 @@ namespace NorbeTra
 
     public void Delete()
     {
-      _update(Properties.Settings.Default.UntrustedStore);
-      _update(Properties.Settings.Default.TrustedStore);
+      ReplaceInStore(Properties.Settings.Default.UntrustedStore);
+      ReplaceInStore(Properties.Settings.Default.TrustedStore);
     }
 
     public void SetTrusted()
     {
-      _update(Properties.Settings.Default.TrustedStore, x509certificate);
-      _update(Properties.Settings.Default.UntrustedStore);
+      ReplaceInStore(Properties.Settings.Default.TrustedStore, x509certificate);
+      ReplaceInStore(Properties.Settings.Default.UntrustedStore);
     }
 
     public bool Export()
@@ -302,8 +299,8 @@ namespace NorbeTra
       {
         using (System.Security.Cryptography.MD5 md5 = System.Security.Cryptography.MD5.Create())
         {
-          string lowsubj = Path.GetFileNameWithoutExtension(saveFileDialog.FileName).ToUpper();
-          string password = Convert.ToBase64String(md5.ComputeHash(Encoding.UTF8.GetBytes(lowsubj)));
+          string upperFileName = Path.GetFileNameWithoutExtension(saveFileDialog.FileName).ToUpper();
+          string password = Convert.ToBase64String(md5.ComputeHash(Encoding.UTF8.GetBytes(upperFileName)));
           byte[] bytes = x509certificate.Export(X509ContentType.Pfx, password);
 
           using (FileStream fs = File.Create(saveFileDialog.FileName))
@@ -321,8 +318,8 @@ namespace NorbeTra
     {
       using (System.Security.Cryptography.MD5 md5 = System.Security.Cryptography.MD5.Create())
       {
-        string lowsubj = Path.GetFileNameWithoutExtension(fullFileName).ToUpper();
-        string password = Convert.ToBase64String(md5.ComputeHash(Encoding.UTF8.GetBytes(lowsubj)));
+        string upperFileName = Path.GetFileNameWithoutExtension(fullFileName).ToUpper();
+        string password = Convert.ToBase64String(md5.ComputeHash(Encoding.UTF8.GetBytes(upperFileName)));
 
         X509KeyStorageFlags flag = (Properties.Settings.Default.StoreLocation == StoreLocation.CurrentUser) ? X509KeyStorageFlags.UserKeySet
                                                                                          : X509KeyStorageFlags.MachineKeySet;
@@ -330,7 +327,7 @@ namespace NorbeTra
         certificate.Import(fullFileName, password, flag | X509KeyStorageFlags.Exportable | X509KeyStorageFlags.PersistKeySet);
 
         Certificate crt = new Certificate(certificate, true);
-        crt._update(Properties.Settings.Default.TrustedStore, certificate);
+        crt.ReplaceInStore(Properties.Settings.Default.TrustedStore, certificate);
         
         return crt;
       }

@@ -11,7 +11,7 @@ namespace NorbeTra
     bool IsUntrustedStore { get; }
     string Thumbprint { get; }
     string ExpirationDate { get; }
-    DateTime NoAfter { get; }
+    DateTime NotAfter { get; }
 
     void Show();
     void New();

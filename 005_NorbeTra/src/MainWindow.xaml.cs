@@ -192,11 +192,11 @@ namespace NorbeTra
         {
           MessageBoxResult res = MessageBoxResult.Yes;
           // Asks for confirmation only when more than 30 days remain. The suggested date is
-          // NoAfter minus 20 days, so for an expiry of 31.12 the dialog suggests 11.12. Within 30
+          // NotAfter minus 20 days, so for an expiry of 31.12 the dialog suggests 11.12. Within 30
           // days the update runs without asking.
-          if ((currentCertificate.NoAfter - DateTime.Now).TotalDays > 30)
+          if ((currentCertificate.NotAfter - DateTime.Now).TotalDays > Certificate.WarningDays)
             res = MessageBox.Show(string.Format("Срок действия сертификата заканчивается {0}.\nРекомендуемая дата замены сертификата {1}.\n\n" +
-              "Вы хотите заменить сертификат прямо сейчас?", currentCertificate.ExpirationDate, (currentCertificate.NoAfter - new TimeSpan(20, 0, 0, 0)).ToString("d")),
+              "Вы хотите заменить сертификат прямо сейчас?", currentCertificate.ExpirationDate, (currentCertificate.NotAfter - new TimeSpan(20, 0, 0, 0)).ToString("d")),
               Name, MessageBoxButton.YesNo, MessageBoxImage.Asterisk);
           if (res == MessageBoxResult.Yes)
           {
