@@ -74,14 +74,14 @@ namespace GarneNo.net.Wizard.Pages
                     // order of items.
                     _ItemsListBox.Items.AddRange(items);
                     // Попытаться сделать выбор
-                    int v = _ItemsListBox.Items.IndexOf(_SelectedItemTextBox.Text);
+                    int index = _ItemsListBox.Items.IndexOf(_SelectedItemTextBox.Text);
                     // IndexOf matches the whole text exactly; a partially typed or differently
                     // cased name selects nothing.
-                    if (v != -1)
+                    if (index != -1)
                     {
-                        _ItemsListBox.SelectedIndex = v;
+                        _ItemsListBox.SelectedIndex = index;
                         // Scrolls the matched server into view as well as selecting it.
-                        _ItemsListBox.TopIndex = v;
+                        _ItemsListBox.TopIndex = index;
                     }
                 }
             }
@@ -106,10 +106,10 @@ namespace GarneNo.net.Wizard.Pages
 
             // Если ничего не выбрано, или выбранное совпадает со строчкой с выбранным - то
             // сделать выбор невозможным
-            object v = _ItemsListBox.SelectedItem;
+            object selected = _ItemsListBox.SelectedItem;
             // The arrow button is enabled only when copying the selected item would actually
             // change the text box.
-            _SelectItemFromListButton.Enabled = v != null && v.ToString() != _SelectedItemTextBox.Text;
+            _SelectItemFromListButton.Enabled = selected != null && selected.ToString() != _SelectedItemTextBox.Text;
         }
 
         #region Интерфейс
@@ -162,10 +162,10 @@ namespace GarneNo.net.Wizard.Pages
         /// </summary>
         void _ChooseItemFromList()
         {
-            object v= _ItemsListBox.SelectedItem;
-            if(v != null)
+            object selected= _ItemsListBox.SelectedItem;
+            if(selected != null)
             {
-                _SelectedItemTextBox.Text= v.ToString();
+                _SelectedItemTextBox.Text= selected.ToString();
             }
         }
 

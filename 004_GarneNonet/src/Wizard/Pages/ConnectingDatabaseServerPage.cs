@@ -90,13 +90,13 @@ namespace GarneNo.net.Wizard.Pages
         /// </summary>
         /// <param name="originalConnectionString">Базовая строка подключения</param>
         /// <param name="serverName">Имя сервера</param>
-        /// <param name="authenticatonUIControl">Контрол авторизации</param>
+        /// <param name="authenticationUIControl">Контрол авторизации</param>
         /// <returns></returns>
-        string _GetServerConnectionString(string originalConnectionString, string serverName, Control authenticatonUIControl)
+        string _GetServerConnectionString(string originalConnectionString, string serverName, Control authenticationUIControl)
         {
             // The cast fails unless the control is an AuthenticationControl, which the constructor
             // always creates.
-            AuthenticationControl authenticationControl = (AuthenticationControl)authenticatonUIControl;
+            AuthenticationControl authenticationControl = (AuthenticationControl)authenticationUIControl;
 
             // Если не задана базовая строка подключения, значит начать создавать её
             StringDictionary parsedConnectionString;
@@ -137,13 +137,13 @@ namespace GarneNo.net.Wizard.Pages
         /// </summary>
         /// <param name="connectionString">Строка подключения; может быть null - тогда начинается разбор локального сервера</param>
         /// <param name="serverName">Имя сервера</param>
-        /// <param name="authenticatonUIControl">Контрол авторизации</param>
+        /// <param name="authenticationUIControl">Контрол авторизации</param>
         /// <returns>Возвращает базовую строку подключения</returns>
-        string _SetServerConnectionString(ref string connectionString, out string serverName, Control authenticatonUIControl)
+        string _SetServerConnectionString(ref string connectionString, out string serverName, Control authenticationUIControl)
         {
             // Assigns connectionString to the normalized form through ref, which the caller then
             // keeps as the base string.
-            AuthenticationControl authenticationControl = (AuthenticationControl)authenticatonUIControl;
+            AuthenticationControl authenticationControl = (AuthenticationControl)authenticationUIControl;
 
             if (connectionString == null)
             {
@@ -154,10 +154,10 @@ namespace GarneNo.net.Wizard.Pages
             }
             else
             {
-                string _Server = null;
-                bool _isUseIntegratedSecurity = false;
-                string _Login = null;
-                string _Password = null;
+                string server = null;
+                bool useIntegratedSecurity = false;
+                string login = null;
+                string password = null;
 
                 // Нормализовать строку подключения
                 connectionString = ManageConnectionString.Normalize(connectionString);
@@ -165,7 +165,7 @@ namespace GarneNo.net.Wizard.Pages
                 // Получить параметры из строки
                 string[] parameterValues = ConnectionStringManagement.GetParameterValues(connectionString,
                     new string[] { "Server", "Integrated Security", "User ID", "Password"});
-                _Server = parameterValues[0];
+                server = parameterValues[0];
 
                 // Интегрированная безопасность определяется несколькими способами
                 string integratedSecurity=parameterValues[1];
@@ -181,38 +181,38 @@ namespace GarneNo.net.Wizard.Pages
                     case "sspi":
                     case "yes":
                     case "true":
-                        _isUseIntegratedSecurity = true;
+                        useIntegratedSecurity = true;
                         break;
                     case "no":
                     case "false":
                     case null:
-                        _isUseIntegratedSecurity = false;
+                        useIntegratedSecurity = false;
                         break;
                     default:
                         throw new ApplicationException(string.Format(Resource.ErrorInParameterText, "Integrated Security"));
                 }
 
                 // Если не использована интегрированная безопасность, то должны быть заданы данные авторизации
-                _Login = parameterValues[2];
-                _Password = parameterValues[3];
-                if (!_isUseIntegratedSecurity)
+                login = parameterValues[2];
+                password = parameterValues[3];
+                if (!useIntegratedSecurity)
                 {
                     // Login authentication needs both User ID and Password present; an empty value
                     // is accepted, a missing key is not.
-                    if (_Login == null || _Password == null)
+                    if (login == null || password == null)
                     {
                         throw new ApplicationException(Resource.ErrorInAuthenticationParametersText);
                     }
                 }
 
                 // Если настройки правильные, то положить им значения
-                serverName= _Server;
-                authenticationControl._UseIntegratedSecurityCheckbox.Checked=_isUseIntegratedSecurity;
+                serverName= server;
+                authenticationControl._UseIntegratedSecurityCheckbox.Checked=useIntegratedSecurity;
                 // Under integrated security the login fields of the control are left unchanged.
-                if(!_isUseIntegratedSecurity)
+                if(!useIntegratedSecurity)
                 {
-                    authenticationControl.Login=_Login;
-                    authenticationControl.Password=_Password;
+                    authenticationControl.Login=login;
+                    authenticationControl.Password=password;
                 }
 
             }
@@ -575,17 +575,17 @@ namespace GarneNo.net.Wizard.Pages
             string[] parameters = connectionString.Split(';');
 
             StringDictionary result = new StringDictionary();
-            foreach (string parameters1 in parameters)
+            foreach (string pair in parameters)
             {
                 // A value containing '=' or ';' cannot be parsed, because quoting is not
                 // supported.
-                string[] parameter = parameters1.Split('=');
+                string[] parameter = pair.Split('=');
 
                 // Если количество элементов в параметре кроме как двух, то ошибка
                 if (parameter.Length != 2)
                 {
                     throw new ArgumentException(string.Format(
-                        Resource.ErrorConnectToDatabaseServerText, parameters1));
+                        Resource.ErrorConnectToDatabaseServerText, pair));
                 }
 
                 // Установить ключ и значение в сборку

@@ -19,7 +19,7 @@ namespace GarneNo.net.Wizard.Pages
 		private String[] _ResultOfSearch;
 		private System.ComponentModel.IContainer components;
 		private System.ComponentModel.BackgroundWorker _BackgroundWorker;
-		// вначале инициализаци€ полей
+		// вначале инициализация полей
 		public LocatorOfServers()
 		{
 			InitializeComponent();
@@ -91,7 +91,7 @@ namespace GarneNo.net.Wizard.Pages
 		private void _BackgroundWorker_DoWork(object sender, DoWorkEventArgs e)
 		{
 			// This fires at the start of the search, while IsSearchCompleted is false.
-			GenerationChangeTheSearchIsComplete(System.EventArgs.Empty);					// сообщ Ќ«“: поиск запущен !!!
+			GenerationChangeTheSearchIsComplete(System.EventArgs.Empty);					// сообщ НЗТ: поиск запущен !!!
 			e.Result = PerformingSearch();
 		}
 		/// <summary>
@@ -126,21 +126,21 @@ namespace GarneNo.net.Wizard.Pages
 		}
 		private String[] _OSQLMethod()
 		{
-			//”становка параметров дл€ запуска процесса
+			//Установка параметров для запуска процесса
 			ProcessStartInfo pStartInf = new ProcessStartInfo(); //создание переменной pStartInf
 
 			pStartInf.FileName = "osql";					//pStartInf класса ProcessStartInfo пространства имен
-															//System.Diagnostics, позвол€ющие задать параметры дл€ запуска процесса
+															//System.Diagnostics, позволяющие задать параметры для запуска процесса
 
-			pStartInf.Arguments = "-L";               // дл€ выполнени€ процесса
+			pStartInf.Arguments = "-L";               // для выполнения процесса
 			pStartInf.WindowStyle = ProcessWindowStyle.Hidden;
 			pStartInf.CreateNoWindow = true;
 			// Redirecting output needs UseShellExecute set to false.
 			pStartInf.RedirectStandardOutput = true;
 			pStartInf.UseShellExecute = false;
-			//«апуск процесса
+			//Запуск процесса
 
-			String outputFromProgram;                // переменна€ хранит результат консол извода от запущенной программы
+			String outputFromProgram;                // переменная хранит результат консол извода от запущенной программы
 			using (Process process = Process.Start(pStartInf))	// процесс запущен
 			{
 				// Output is read to the end before WaitForExit, so a full output pipe cannot stall
@@ -153,21 +153,21 @@ namespace GarneNo.net.Wizard.Pages
 			if (!String.IsNullOrEmpty(outputFromProgram))
 			{
 				StringReader reader = new StringReader(outputFromProgram);
-				Int32 indexString = 0;
+				Int32 lineIndex = 0;
 				while (true)
 				{
-					String operand = reader.ReadLine();
-					if (operand == null)
+					String line = reader.ReadLine();
+					if (line == null)
 					{
 						break;
 					}
-					if (indexString == 0)
+					if (lineIndex == 0)
 					{
 					}
 					else
 					{
-						String str = operand.Trim();
-						if (indexString == 1)
+						String str = line.Trim();
+						if (lineIndex == 1)
 						{
 							if (str.ToLowerInvariant() != "servers:")
 							{
@@ -181,7 +181,7 @@ namespace GarneNo.net.Wizard.Pages
 							if (str.ToLowerInvariant() != "(local)") result.Add(str);
 						}
 					}
-					indexString++;
+					lineIndex++;
 				}
 			}
 			return result.ToArray();

@@ -11,27 +11,27 @@ namespace GarneNo.net.Wizard.Pages
 
         /// <summary>
         /// Moves every synonym key onto its canonical name. All synonyms found are removed. If
-        /// several are present, the last one in parametrSynonyms wins. If the canonical key already
+        /// several are present, the last one in parameterSynonyms wins. If the canonical key already
         /// exists, it keeps its own value and the synonym values are dropped. StringDictionary keys
         /// are case-insensitive. Example: "Data Source=a;Addr=b" becomes Server=b.
         /// </summary>
-        static void _ConvertSynonymsParametrs(StringDictionary ParametrsAndValues, string parametr, params string[] parametrSynonyms)
+        static void _ConvertSynonymParameters(StringDictionary parametersAndValues, string parameter, params string[] parameterSynonyms)
         {
-            Boolean add = false;
+            Boolean found = false;
             String value = null;
-            for (int i = 0; i < parametrSynonyms.Length; i++)
+            for (int i = 0; i < parameterSynonyms.Length; i++)
             {
-                String synonim = parametrSynonyms[i];
-                if (ParametrsAndValues.ContainsKey(synonim))
+                String synonym = parameterSynonyms[i];
+                if (parametersAndValues.ContainsKey(synonym))
                 {
-                    add = true;
-                    value = ParametrsAndValues[synonim];
-                    ParametrsAndValues.Remove(synonim);
+                    found = true;
+                    value = parametersAndValues[synonym];
+                    parametersAndValues.Remove(synonym);
                 }
             }
-            if (add && !ParametrsAndValues.ContainsKey(parametr))
+            if (found && !parametersAndValues.ContainsKey(parameter))
             {
-                ParametrsAndValues.Add(parametr, value);
+                parametersAndValues.Add(parameter, value);
             }
         }
         /// <summary>
@@ -40,13 +40,13 @@ namespace GarneNo.net.Wizard.Pages
         /// </summary>
         public static String Normalize(String connectionString)
         {
-            StringDictionary tmp = ConnectionStringManagement.Parse(connectionString);
-            _ConvertSynonymsParametrs(tmp, "Integrated Security", Parameters.SynonymsIntegratedSecurity);
-            _ConvertSynonymsParametrs(tmp, "Initial Catalog", Parameters.SynonymsInitialCatalog);
-            _ConvertSynonymsParametrs(tmp, "Server", Parameters.SynonymsServer);
-            _ConvertSynonymsParametrs(tmp, "User ID", Parameters.SynonymsUserID);
-            _ConvertSynonymsParametrs(tmp, "Password", Parameters.SynonymsPassword);
-            return ConnectionStringManagement.Compile(tmp);
+            StringDictionary parsed = ConnectionStringManagement.Parse(connectionString);
+            _ConvertSynonymParameters(parsed, "Integrated Security", Parameters.SynonymsIntegratedSecurity);
+            _ConvertSynonymParameters(parsed, "Initial Catalog", Parameters.SynonymsInitialCatalog);
+            _ConvertSynonymParameters(parsed, "Server", Parameters.SynonymsServer);
+            _ConvertSynonymParameters(parsed, "User ID", Parameters.SynonymsUserID);
+            _ConvertSynonymParameters(parsed, "Password", Parameters.SynonymsPassword);
+            return ConnectionStringManagement.Compile(parsed);
         }
         public static String RemoveSecretInformation(String connectionString)
         {
@@ -63,7 +63,7 @@ namespace GarneNo.net.Wizard.Pages
         public static String SetInitialCatalog(String connectionString, String initialCatalog)
         {
             return ConnectionStringManagement.SetParameterValue(connectionString, "Initial Catalog", initialCatalog);
-        }                                            // внести в строку соединени€ базу данных
+        }                                            // внести в строку соединения базу данных
 
         /// <summary>
         /// Values come back in the order requested, so index 1 is the catalog. Example: Server=srv1
@@ -74,7 +74,7 @@ namespace GarneNo.net.Wizard.Pages
             String[] values = ConnectionStringManagement.GetParameterValues(connectionString, new String[] { "Server", "Initial Catalog" });
             return values[1] + "@" + values[0];
         }
-        public static String GetInitialCatalog(String connectionString)  // узнать, какую базу данных мы св€зали со строкой соединени€
+        public static String GetInitialCatalog(String connectionString)  // узнать, какую базу данных мы связали со строкой соединения
         {
             return ConnectionStringManagement.GetParameterValue(connectionString, "Initial Catalog");
         }
@@ -88,7 +88,7 @@ namespace GarneNo.net.Wizard.Pages
             return ConnectionStringManagement.GetParameterValue(connectionString, "Server");
         }
 
-        public static String RemovePersistSecurityInfoИInitialCatalog(String connectionString)
+        public static String RemovePersistSecurityInfoAndInitialCatalog(String connectionString)
         {
             return ConnectionStringManagement.RemoveParameters(connectionString, "Persist Security Info", "Initial Catalog");
         }
@@ -143,8 +143,7 @@ namespace GarneNo.net.Wizard.Pages
             {
                 return true;
             }
-            String nameMachine = Environment.MachineName.ToUpperInvariant();
-            return serverName.StartsWith(nameMachine);
+            return serverName.StartsWith(Environment.MachineName.ToUpperInvariant());
         }
         public static class Parameters
         {
@@ -172,7 +171,7 @@ namespace GarneNo.net.Wizard.Pages
         }
     }
 
-    static class ManagementDatabase                          // получшение списка баз данных дл€ сервера, до которого мы св€зались
+    static class ManagementDatabase                          // получшение списка баз данных для сервера, до которого мы связались
     {
         /// <summary>
         /// Lists names from the "name" column of sp_helpdb, run against master.
@@ -203,7 +202,7 @@ namespace GarneNo.net.Wizard.Pages
                 }
             }
         }
-        public static void СheckСonnection(String connectionString)
+        public static void CheckConnection(String connectionString)
         {
             connectionString = ManageConnectionString.RemovePersistSecurityInfoAndSetMasterInitialCatalog(connectionString);
             using (SqlConnection connection = new SqlConnection(connectionString))

@@ -17,7 +17,7 @@ namespace GarneNo.net.Wizard.Pages
 	{
 		private String _ServerDatabaseName;
 		private String _DescriptionPageWhenConnected;
-		private Image _PageNamePictureWhenConnected;
+		private Image _PageTitleImageWhenConnected;
 		private String _ConnectionString;
 		private volatile Boolean _ConnectionCompleted = true;
 		private Boolean _ConnectionWasNotMade;
@@ -48,14 +48,14 @@ namespace GarneNo.net.Wizard.Pages
 			_ErrorTextLabel.Text = String.Format(_ErrorTextLabel.Text, _ServerDatabaseName);
 			_PerformConnectionLabel.Text = String.Format(_PerformConnectionLabel.Text, _ServerDatabaseName);
 			_DescriptionPageWhenConnected = PageDescription;
-			_PageNamePictureWhenConnected = PageTitleImage;
+			_PageTitleImageWhenConnected = PageTitleImage;
 		}
 	
 		protected override void Dispose(Boolean disposing)
 		{
 			if (disposing)
 			{
-				_AbortСonnectionIfItProduced();
+				_AbortConnectionIfRunning();
 				if (components != null)
 				{
 					components.Dispose();
@@ -79,7 +79,7 @@ namespace GarneNo.net.Wizard.Pages
 				{
 					return;
 				}
-				_AbortСonnectionIfItProduced();	// прерываем, если соединение было
+				_AbortConnectionIfRunning();	// прерываем, если соединение было
 				_ConnectionWasNotMade = true;
 				_ConnectionString = value;
 			}
@@ -131,7 +131,7 @@ namespace GarneNo.net.Wizard.Pages
 		/// for it to take effect. The error is set before completion so the page shows the
 		/// interruption.
 		/// </summary>
-		private void _AbortСonnectionIfItProduced()
+		private void _AbortConnectionIfRunning()
 		{
 			lock (this)
 			{
@@ -144,13 +144,13 @@ namespace GarneNo.net.Wizard.Pages
 				{
 					return;
 				}
-				Foss.FossDoc.ThreadManagement.MonitoredThreadPoolLocalized.QueueUserWorkItem(_AsynchronousCompletionThreadOfExecution, connectionThread,
+				Foss.FossDoc.ThreadManagement.MonitoredThreadPoolLocalized.QueueUserWorkItem(_AbortThread, connectionThread,
 					"DatabaseProvider Configurator -> closing connection thread");
 			}
 			_ConnectionError =  new ApplicationException(Resource.ConnectionInterruptedByUserText);
 			ConnectionCompleted = true;
 		}
-		private void _AsynchronousCompletionThreadOfExecution(Object state)
+		private void _AbortThread(Object state)
 		{
 			try
 			{
@@ -179,11 +179,11 @@ namespace GarneNo.net.Wizard.Pages
 				// Keeps the progress display up for at least 400 ms. Example: a 150 ms connect
 				// sleeps 250 ms, and a 500 ms connect does not sleep.
 				Int32 runtime = Math.Abs(Environment.TickCount - time);
-				Int32 time1 = Math.Min(400 - runtime,
+				Int32 delay = Math.Min(400 - runtime,
 					400);
-				if (time1 > 0)
+				if (delay > 0)
 				{
-					Thread.Sleep(time1);
+					Thread.Sleep(delay);
 				}
 			}
 			catch (ThreadAbortException)
@@ -259,7 +259,7 @@ namespace GarneNo.net.Wizard.Pages
 				return;
 			}
 			PageDescription = _DescriptionPageWhenConnected;
-			PageTitleImage = _PageNamePictureWhenConnected;
+			PageTitleImage = _PageTitleImageWhenConnected;
 		}
 		private void ProcessConnectToDatabaseServer_ShowPage(Object sender, Foss.FUIS.Wizard.Page.ShowEventArgs e)
 		{

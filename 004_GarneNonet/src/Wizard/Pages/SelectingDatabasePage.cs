@@ -273,14 +273,12 @@ namespace GarneNo.net.Wizard.Pages
         /// </summary>
         public string[] ActionConfirmationDescriptions {
             get {
-                var connectString = this.ConnectionString;
-
                 // One confirmation line showing the full connection string that will be applied.
-                var ss = new List<string>(1) {
+                var descriptions = new List<string>(1) {
           string.Format(GarneNo.net.Resource.NewConnectionStringText,
-            this._GetConnectionStringDisplayForm(connectString))};
+            this._GetConnectionStringDisplayForm(this.ConnectionString))};
 
-                return ss.ToArray();
+                return descriptions.ToArray();
             }
         }
 
