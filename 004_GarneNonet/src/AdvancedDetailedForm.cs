@@ -483,14 +483,11 @@ namespace GarneNo.net
             // stays.
             try
             {
-                Point formLocation = Properties.Settings.Default.AdvancedDetailedFormLocation;
-                Location = formLocation;
+                Location = Properties.Settings.Default.AdvancedDetailedFormLocation;
 
-                Int32 formWidth = Properties.Settings.Default.AdvancedDetailedFormWidth;
-                Width = formWidth;
+                Width = Properties.Settings.Default.AdvancedDetailedFormWidth;
 
-                Int32 formHeight = Properties.Settings.Default.AdvancedDetailedFormHeight;
-                Height = formHeight;
+                Height = Properties.Settings.Default.AdvancedDetailedFormHeight;
             }
             catch
             {
@@ -532,8 +529,7 @@ namespace GarneNo.net
                 {
                     try
                     {
-                        String senderAddress = (String)senderCell.Value;
-                        _senderAddressTextBox.Text = senderAddress;
+                        _senderAddressTextBox.Text = (String)senderCell.Value;
                     }
                     catch
                     {
@@ -575,8 +571,7 @@ namespace GarneNo.net
                 {
                     try
                     {
-                        String knotSender = (String)firstHost.Value;
-                        _KnotSenderTextBox.Text = knotSender;
+                        _KnotSenderTextBox.Text = (String)firstHost.Value;
                     }
                     catch
                     {
@@ -603,8 +598,7 @@ namespace GarneNo.net
                 {
                     try
                     {
-                        String subject = (String)subjectCell.Value;
-                        _SubjectTextBox.Text = subject;
+                        _SubjectTextBox.Text = (String)subjectCell.Value;
                     }
                     catch
                     {
@@ -618,8 +612,7 @@ namespace GarneNo.net
                     try
                     {
                         Int32 size = (Int32)sizeMessageCell.Value;
-                        String sizeMessage = InformationSizeFormatter.ToString(size);
-                        _SizeMessageTextBox.Text = sizeMessage;
+                        _SizeMessageTextBox.Text = InformationSizeFormatter.ToString(size);
                     }
                     catch
                     {
@@ -660,8 +653,7 @@ namespace GarneNo.net
                 {
                     try
                     {
-                        String recp = (String)fromHostCell.Value;
-                        _ReceivedFromKnotTextBox.Text = recp;
+                        _ReceivedFromKnotTextBox.Text = (String)fromHostCell.Value;
                     }
                     catch
                     {
@@ -674,8 +666,7 @@ namespace GarneNo.net
                 {
                     try
                     {
-                        String msg = (String)msgType.Value;
-                        _MessageTypeTextBox.Text = msg;
+                        _MessageTypeTextBox.Text = (String)msgType.Value;
                     }
                     catch
                     {
@@ -1468,14 +1459,11 @@ namespace GarneNo.net
             // These values are saved on every close and restored in Load; a minimized form keeps
             // the bounds it is restored to.
             Rectangle bounds = WindowState == FormWindowState.Minimized ? RestoreBounds : Bounds;
-            Point location = bounds.Location;
-            Properties.Settings.Default.AdvancedDetailedFormLocation = location;
+            Properties.Settings.Default.AdvancedDetailedFormLocation = bounds.Location;
 
-            Int32 width = bounds.Width;
-            Properties.Settings.Default.AdvancedDetailedFormWidth = width;
+            Properties.Settings.Default.AdvancedDetailedFormWidth = bounds.Width;
 
-            Int32 height = bounds.Height;
-            Properties.Settings.Default.AdvancedDetailedFormHeight = height;
+            Properties.Settings.Default.AdvancedDetailedFormHeight = bounds.Height;
 
             Properties.Settings.Default.Save();
         }

@@ -142,8 +142,8 @@ namespace GarneNo.net
             int iCurrPos = 0;
             int iStateNum = 0;
             int iLength;
-            ArrayList alSubField = new ArrayList();
             ArrayList alRecord = new ArrayList();
+            ArrayList alSubField = new ArrayList();
             StringBuilder sbBuff = new StringBuilder(string.Empty);
 
             iLength = sInput.Length;
@@ -158,8 +158,8 @@ namespace GarneNo.net
                     ref iStateNum,
                     sInput[iCurrPos],
                     ref sbBuff,
-                    ref alRecord,
                     ref alSubField,
+                    ref alRecord,
                     ref alParsedCsv))
                 {
                     // Context is the 100 characters before the failing position, added only when
@@ -187,8 +187,8 @@ namespace GarneNo.net
                 ref iStateNum,
                 '\0',
                 ref sbBuff,
-                ref alRecord,
                 ref alSubField,
+                ref alRecord,
                 ref alParsedCsv))
             {
                 sErr = "CSV format syntax error, field is truncated";

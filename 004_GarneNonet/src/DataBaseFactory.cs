@@ -16,11 +16,9 @@ namespace GarneNo.net
             switch (type)
             {
                 case DataBaseType.MySQL:
-                    DbDataAdapter adapter = new MySqlDataAdapter(commandText, connectionString);
-                    return adapter;
+                    return new MySqlDataAdapter(commandText, connectionString);
                 case DataBaseType.MSSQL:
-                    adapter = new SqlDataAdapter(commandText, connectionString);
-                    return adapter;
+                    return new SqlDataAdapter(commandText, connectionString);
             }
             return null;
         }
@@ -34,11 +32,9 @@ namespace GarneNo.net
             switch (type)
             {
                 case DataBaseType.MySQL:
-                    DbConnection connection = new MySqlConnection(connectionString);
-                    return connection;
+                    return new MySqlConnection(connectionString);
                 case DataBaseType.MSSQL:
-                    connection = new SqlConnection(connectionString);
-                    return connection;
+                    return new SqlConnection(connectionString);
             }
             return null;
         }

@@ -123,12 +123,12 @@ namespace GarneNo.net
 					// Получим каталог Be
 					String beDirPath = Path.Combine(fossmailPath, "Be");
 					// Получим файл в котором данное письмо
-					DataGridViewCell cellOutFile = _SelectedRow.Cells["MESSAGEIN"];
-					if (cellOutFile == null)
+					DataGridViewCell messageInCell = _SelectedRow.Cells["MESSAGEIN"];
+					if (messageInCell == null)
 						return;
 					// A DBNull MESSAGEIN makes this cast throw. The exception is shown by the
 					// catch below.
-					messageIn = (String)cellOutFile.Value;
+					messageIn = (String)messageInCell.Value;
 					// Создадим хэш-таблицу файлов
 					Dictionary<String, Object> hashFiles = new Dictionary<String, Object>();
 					// Получим файлы
@@ -140,10 +140,10 @@ namespace GarneNo.net
 					}
 					// Получим из коллекции ключей значения
 					// В ней могут быть 2 FPK имени - Имя и вариант с .FPK на конце
-					IEnumerable<KeyValuePair<String, Object>> fpkber = hashFiles.Where(fpk => fpk.Key.Contains(messageIn));
+					IEnumerable<KeyValuePair<String, Object>> existFPK = hashFiles.Where(fpk => fpk.Key.Contains(messageIn));
 					// No match in Be falls back to the archives. First() takes whichever match the
 					// dictionary enumerates first, which may be the bare name or the .FPK variant.
-					if ((fpkber == null) || (fpkber.Count() == 0))
+					if ((existFPK == null) || (existFPK.Count() == 0))
 					{
 						// Поищем в архиве
 						String fpkInArchive = _GetFPKPathInArchive(fossmailPath, messageIn);
@@ -162,7 +162,7 @@ namespace GarneNo.net
 					else
 					{
 						// Распаковать
-						FPK.FPKUnpack(fpkber.First().Key, messageIn, Properties.Settings.Default.UnpackPath);
+						FPK.FPKUnpack(existFPK.First().Key, messageIn, Properties.Settings.Default.UnpackPath);
 					}
 					MessageBox.Show(Resource.UnpackingCompletedText, Resource.UnpackFPKText, MessageBoxButtons.OK, MessageBoxIcon.Information);
 				}
@@ -204,10 +204,10 @@ namespace GarneNo.net
 					// Получим каталог Be
 					String beDirPath = Path.Combine(fossmailPath, "Be");
 					// Получим файл в котором данное письмо
-					DataGridViewCell cellOutFile = _SelectedRow.Cells["MESSAGEIN"];
-					if (cellOutFile == null)
+					DataGridViewCell messageInCell = _SelectedRow.Cells["MESSAGEIN"];
+					if (messageInCell == null)
 						return;
-					messageIn = (String)cellOutFile.Value;
+					messageIn = (String)messageInCell.Value;
 					// Создадим хэш-таблицу файлов
 					Dictionary<String, Object> hashFiles = new Dictionary<String, Object>();
 					// Получим файлы
@@ -219,8 +219,8 @@ namespace GarneNo.net
 					}
 					// Получим из коллекции ключей значения
 					// В ней могут быть 2 FPK имени - Имя и вариант с .FPK на конце
-					IEnumerable<KeyValuePair<String, Object>> fpkber = hashFiles.Where(fpk => fpk.Key.Contains(messageIn));
-					if ((fpkber == null) || (fpkber.Count() == 0))
+					IEnumerable<KeyValuePair<String, Object>> existFPK = hashFiles.Where(fpk => fpk.Key.Contains(messageIn));
+					if ((existFPK == null) || (existFPK.Count() == 0))
 					{
 						// Поищем в архиве
 						String fpkInArchive = _GetFPKPathInArchive(fossmailPath, messageIn);
@@ -240,7 +240,7 @@ namespace GarneNo.net
 					else
 					{
 						// Распаковать
-						FPK.FileUnpack(fpkber.First().Key, Properties.Settings.Default.UnpackPath, messageIn);
+						FPK.FileUnpack(existFPK.First().Key, Properties.Settings.Default.UnpackPath, messageIn);
 					}
 					MessageBox.Show(Resource.UnpackingCompletedText, Resource.UnpackFilesFPKText, MessageBoxButtons.OK, MessageBoxIcon.Information);
 				}
@@ -256,13 +256,13 @@ namespace GarneNo.net
 			// Создадим полный путь к каталогу Arc
 			String arcDirPath = Path.Combine(fossMailPath, "Arc");
 			// Получим файл в котором данное письмо
-			DataGridViewCell cellOutFile = _SelectedRow.Cells["IT"];
-			if (cellOutFile == null)
+			DataGridViewCell itCell = _SelectedRow.Cells["IT"];
+			if (itCell == null)
 				return String.Empty;
 			// Characters 2 to 7 of the IT value become the archive name mask, so "ab123456cd"
 			// gives "123456*.zip*". A value shorter than 8 characters, or a null IT value, throws
 			// here and the exception reaches the caller's catch.
-			String arcfile = cellOutFile.Value.ToString().Substring(2, 6) + "*.zip*";
+			String arcfile = itCell.Value.ToString().Substring(2, 6) + "*.zip*";
 			// Получим имена файлов
 			String[] files = Directory.GetFiles(arcDirPath, arcfile);
 			String fpkPath = String.Empty;
@@ -367,13 +367,10 @@ namespace GarneNo.net
 			try
 			{
 				// Восстановим позицию панельки
-				Point location = Properties.Settings.Default.DetailedFormLocation;
-				Location = location;
+				Location = Properties.Settings.Default.DetailedFormLocation;
 				// Восстановим размер панельки
-				Int32 width = Properties.Settings.Default.DetailedFormWidth;
-				Width = width;
-				Int32 height = Properties.Settings.Default.DetailedFormHeight;
-				Height = height;
+				Width = Properties.Settings.Default.DetailedFormWidth;
+				Height = Properties.Settings.Default.DetailedFormHeight;
 			}
 			catch
 			{ }
@@ -385,10 +382,10 @@ namespace GarneNo.net
 				if (_SelectedRow == null)
 					return;
 				
-				DataGridViewCell cellOutFile = _SelectedRow.Cells["MESSAGEIN"];
-				if (cellOutFile != null)
+				DataGridViewCell messageInCell = _SelectedRow.Cells["MESSAGEIN"];
+				if (messageInCell != null)
 				{
-					String messageIn = (String)cellOutFile.Value;
+					String messageIn = (String)messageInCell.Value;
 					_SetFormCaption(messageIn);
 				}
 				// Получим тему из сообщения.
@@ -403,17 +400,17 @@ namespace GarneNo.net
 				DataGridViewCell cellIndex = _SelectedRow.Cells["ID"];
 				// -1 marks "no ID". The cast requires the ID cell to hold a boxed Int64; any other
 				// type throws and is shown through ExceptionForm.
-				Int64 unicID = -1;
+				Int64 messageID = -1;
 				if (cellIndex != null)
-					unicID = (Int64)cellIndex.Value;
+					messageID = (Int64)cellIndex.Value;
 
 				// Если нет индекса, значит дальше нам нет смысла разбираться.
-				if (unicID == -1L)
+				if (messageID == -1L)
 					return;
 				// Получим файлы в которых оно было отправлено.
 				String sqlSelectFileList = String.Format("SELECT FILENAME, FSIZE, FTIME " +
 															"FROM FILELIST " +
-															"WHERE MESSAGEID={0}", unicID);
+															"WHERE MESSAGEID={0}", messageID);
 				DbDataAdapter dataAdapterFileList = DataBaseFactory.GetDataAdapter(_DataBaseType, _ConnectionString, sqlSelectFileList);
 				DataTable dataTableFileList = new DataTable();
 				dataTableFileList.Locale = CultureInfo.InvariantCulture;
@@ -455,14 +452,14 @@ namespace GarneNo.net
 				// Every command below is given this transaction, because a command on a connection
 				// with a pending local transaction must carry it.
 				DbTransaction dbTransaction = connection.BeginTransaction();
-				String sqlSelectReportsQueue = String.Format("SELECT RECIPIENT, DIR " +
+				String sqlSelectRecipients = String.Format("SELECT RECIPIENT, DIR " +
 					"FROM RECIPIENTS " +
-					"WHERE MESSAGEID={0}", unicID);
+					"WHERE MESSAGEID={0}", messageID);
 				// Соберем всех получателей
 				Dictionary<Int64, String[]> recipientsCollection = new Dictionary<Int64, String[]>();
 				using (DbCommand command = connection.CreateCommand())
 				{
-					command.CommandText = sqlSelectReportsQueue;
+					command.CommandText = sqlSelectRecipients;
 					command.Transaction = dbTransaction;
 					using (DbDataReader reader = command.ExecuteReader())
 					while (reader.Read())
@@ -506,7 +503,7 @@ namespace GarneNo.net
 						Int32 index2 = index;
 						for (Int32 i = 0; i < item.Value.Length; i++)
 						{
-							_FillRecipient(connection, dbTransaction, unicID, item.Key, item.Value[i], index2);
+							_FillRecipient(connection, dbTransaction, messageID, item.Key, item.Value[i], index2);
 							if (i != item.Value.Length - 1)
 								index2 = _RecipientsDataGridView.Rows.Add();
 						}
@@ -517,20 +514,20 @@ namespace GarneNo.net
 						{
 							case 0x00: // Не запрашивать
 								_RecipientsDataGridView.Rows[index].Cells["RT"].Value = Resource.DidNotInquiredText;
-								_FillDeliveryReport(connection, dbTransaction, index, unicID, item.Key);
+								_FillDeliveryReport(connection, dbTransaction, index, messageID, item.Key);
 								break;
 							case 0x01: // Доставка
 								_RecipientsDataGridView.Rows[index].Cells["RT"].Value = Resource.DeliveryText;
-								_FillDeliveryReport(connection, dbTransaction, index, unicID, item.Key);
+								_FillDeliveryReport(connection, dbTransaction, index, messageID, item.Key);
 								break;
 							case 0x02: // Чтение
 								_RecipientsDataGridView.Rows[index].Cells["RT"].Value = Resource.ReadingText;
-								_FillReadingReport(connection, dbTransaction, index, unicID, item.Key);
+								_FillReadingReport(connection, dbTransaction, index, messageID, item.Key);
 								break;
 							case 0x03: // Доставка и чтение
 								_RecipientsDataGridView.Rows[index].Cells["RT"].Value = Resource.DeliveryReadingText;
-								_FillDeliveryReport(connection, dbTransaction, index, unicID, item.Key);
-								_FillReadingReport(connection, dbTransaction, index, unicID, item.Key);
+								_FillDeliveryReport(connection, dbTransaction, index, messageID, item.Key);
+								_FillReadingReport(connection, dbTransaction, index, messageID, item.Key);
 								break;
 						}
 					}
@@ -790,8 +787,7 @@ namespace GarneNo.net
 					// The value is parsed through ToString. Anything not in the 14-digit form
 					// keeps its raw display, and only FormatException is caught.
 					DateTime dateTime = DateTime.ParseExact(formatting.Value.ToString(), @"yyyyMMddHHmmss", CultureInfo.InvariantCulture);
-					String formatted = dateTime.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture);
-					formatting.Value = formatted;
+					formatting.Value = dateTime.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture);
 					formatting.FormattingApplied = true;
 				}
 				catch (FormatException)
@@ -892,14 +888,11 @@ namespace GarneNo.net
 		{
 			// Сохраним позицию: for a minimized form, the one it is restored to
 			Rectangle bounds = WindowState == FormWindowState.Minimized ? RestoreBounds : Bounds;
-			Point location = bounds.Location;
-			Properties.Settings.Default.DetailedFormLocation = location;
+			Properties.Settings.Default.DetailedFormLocation = bounds.Location;
 			// Сохраним размер панельки
-			Int32 width = bounds.Width;
-			Properties.Settings.Default.DetailedFormWidth = width;
+			Properties.Settings.Default.DetailedFormWidth = bounds.Width;
 			// Сохраним размер панельки
-			Int32 height = bounds.Height;
-			Properties.Settings.Default.DetailedFormHeight = height;
+			Properties.Settings.Default.DetailedFormHeight = bounds.Height;
 
 			Properties.Settings.Default.Save();
 		}

@@ -38,7 +38,7 @@ namespace GarneNo.net
         bool _AllowArbitraryDates = true;
         DataBaseType _DataBaseType;
 
-        string _BeFodlerPath = string.Empty;
+        string _BeFolderPath = string.Empty;
         string _ArcFolderPath = string.Empty;
         string _FossMailPath = string.Empty;
 
@@ -140,7 +140,7 @@ namespace GarneNo.net
                 {
                     // The scan stops once both paths are known. Before that, a later #BE_DIR or
                     // #ZIP_DIR line overwrites an earlier one.
-                    if (!(string.IsNullOrEmpty(_BeFodlerPath)) && !(string.IsNullOrEmpty(_ArcFolderPath)))
+                    if (!(string.IsNullOrEmpty(_BeFolderPath)) && !(string.IsNullOrEmpty(_ArcFolderPath)))
                     {
                         break;
                     }
@@ -156,9 +156,7 @@ namespace GarneNo.net
                         {
                             // Everything after the first '=' is the path, taken as is without
                             // trimming.
-                            int startIndex = index + 1;
-                            string path = line.Substring(startIndex);
-                            _BeFodlerPath = path;
+                            _BeFolderPath = line.Substring(index + 1);
                         }
                         continue;
                     }
@@ -167,9 +165,7 @@ namespace GarneNo.net
                         int index = line.IndexOf('=');
                         if (index != -1)
                         {
-                            int startIndex = index + 1;
-                            string path = line.Substring(startIndex);
-                            _ArcFolderPath= path;
+                            _ArcFolderPath= line.Substring(index + 1);
                         }
                         continue;
                     }
@@ -187,27 +183,27 @@ namespace GarneNo.net
             // duplicated when advanced mode is toggled.
             _ContextMenuStrip = new ContextMenuStrip();
             _ContextMenuStrip.Items.Add(Resource.OpenText);
-            ((ToolStripMenuItem)_ContextMenuStrip.Items[0]).Click += _Open_Click;
+            _ContextMenuStrip.Items[0].Click += _Open_Click;
             _ContextMenuStrip.Items.Add(Resource.CopyText);
-            ((ToolStripMenuItem)_ContextMenuStrip.Items[1]).Click += _Copy_Click;
+            _ContextMenuStrip.Items[1].Click += _Copy_Click;
 
             if (_DataBaseType == DataBaseType.MSSQL)
             {
-                if (Directory.Exists(_BeFodlerPath) && Directory.Exists(_ArcFolderPath))
+                if (Directory.Exists(_BeFolderPath) && Directory.Exists(_ArcFolderPath))
                 {
                     _ContextMenuStrip.Items.Add(new ToolStripSeparator());
                     _ContextMenuStrip.Items.Add(Resource.UnpackFPKText);
-                    ((ToolStripMenuItem)_ContextMenuStrip.Items[3]).Click += _UnpackFPKText_Click;
+                    _ContextMenuStrip.Items[3].Click += _UnpackFPKText_Click;
                     _ContextMenuStrip.Items.Add(Resource.UnpackFilesFPKText);
-                    ((ToolStripMenuItem)_ContextMenuStrip.Items[4]).Click += _UnpackFilesFPKText_Click;
+                    _ContextMenuStrip.Items[4].Click += _UnpackFilesFPKText_Click;
 
                     // Whole-selection unpacking is offered only in normal mode.
                     if (!(_AdvancedMode))
                     {
                         _ContextMenuStrip.Items.Add(Resource.UnpackSelectionFPKTExt);
-                        ((ToolStripMenuItem)_ContextMenuStrip.Items[5]).Click += _UnpackSelectionFPKTExt_Click;
+                        _ContextMenuStrip.Items[5].Click += _UnpackSelectionFPKTExt_Click;
                         _ContextMenuStrip.Items.Add(Resource.UnpackSelectionFilesText);
-                        ((ToolStripMenuItem)_ContextMenuStrip.Items[6]).Click += _UnpackSelectionFilesText_Click;
+                        _ContextMenuStrip.Items[6].Click += _UnpackSelectionFilesText_Click;
                     }
                 }
             }
@@ -256,14 +252,11 @@ namespace GarneNo.net
                             break;
                     }
 
-                    Point mainFormLocation = Properties.Settings.Default.MainFormLocation;
-                    this.Location = mainFormLocation;
+                    this.Location = Properties.Settings.Default.MainFormLocation;
 
-                    int mainFormWidth = Properties.Settings.Default.MainFormWidth;
-                    this.Width = mainFormWidth;
+                    this.Width = Properties.Settings.Default.MainFormWidth;
 
-                    int mainFormHeight = Properties.Settings.Default.MainFormHeight;
-                    this.Height = mainFormHeight;
+                    this.Height = Properties.Settings.Default.MainFormHeight;
                 }
             }
             catch
@@ -823,15 +816,14 @@ namespace GarneNo.net
                             // In advanced mode this counts rows, not distinct messages. A message
                             // with several recipients or files is counted and its file sizes
                             // summed once per row.
-                            for (int index0 = 0; index0 < this._DataGridView.Rows.Count; index0++)
+                            for (int rowIndex = 0; rowIndex < this._DataGridView.Rows.Count; rowIndex++)
                             {
                                 countMess += 1;
 
-                                DataGridViewCell dCell = _DataGridView.Rows[index0].Cells["FSIZE"];
+                                DataGridViewCell dCell = _DataGridView.Rows[rowIndex].Cells["FSIZE"];
                                 if (dCell != null)
                                 {
-                                    int value = (int)dCell.Value;
-                                    byteMess += value;
+                                    byteMess += (int)dCell.Value;
                                 }
                                
                             }
@@ -1322,8 +1314,7 @@ namespace GarneNo.net
                     // Stored times are yyyyMMddHHmmss and are shown as yyyy/MM/dd HH:mm:ss. A
                     // value that does not parse, including DBNull, is displayed as is.
                     DateTime date = DateTime.ParseExact(formatting.Value.ToString(), "yyyyMMddHHmmss", CultureInfo.InvariantCulture);
-                    string value = date.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture);
-                    formatting.Value = value;
+                    formatting.Value = date.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture);
                     formatting.FormattingApplied = true;
                 }
                 catch
@@ -1502,8 +1493,8 @@ namespace GarneNo.net
                         // Each row advances the bar by 100/rows. For 400 rows that is 0.25 per
                         // row. Math.Min caps the value at 100 against accumulated rounding. With
                         // zero rows this is infinity, and the loop does not run.
-                        double OneCount = 100 / (double)_DataGridView.Rows.Count;
-                        double StepProgress = 0;
+                        double progressPerRow = 100 / (double)_DataGridView.Rows.Count;
+                        double progress = 0;
 
                         // Encoding.Default is the system ANSI code page, and an existing file is
                         // overwritten.
@@ -1534,12 +1525,12 @@ namespace GarneNo.net
                             sw.WriteLine(CsvConverters.CsvCombine(names));
 
                             // Запись данных
-                            for (int i0 = 0; i0 < _DataGridView.Rows.Count; i0++)
+                            for (int rowIndex = 0; rowIndex < _DataGridView.Rows.Count; rowIndex++)
                             {
                                 // A stop request ends the export after the current row. The
                                 // partial file is still closed and then opened below.
                                 if (pe.StopProgress == true) break;
-                                pe.ProgressString = String.Format("{0} {1}/{2}", Resource.ExportToCcsvText, i0, _DataGridView.Rows.Count);
+                                pe.ProgressString = String.Format("{0} {1}/{2}", Resource.ExportToCcsvText, rowIndex, _DataGridView.Rows.Count);
 
                                 names.Clear();
                                 foreach (KeyValuePair<int, int> keyValue in sortColumns)
@@ -1549,7 +1540,7 @@ namespace GarneNo.net
                                         // DBNull.ToString gives an empty string, so empty cells
                                         // skip parsing. The export date format dd.MM.yyyy HH:mm:ss
                                         // differs from the grid's yyyy/MM/dd.
-                                        string inTime = _DataGridView.Rows[i0].Cells[keyValue.Value].Value.ToString();
+                                        string inTime = _DataGridView.Rows[rowIndex].Cells[keyValue.Value].Value.ToString();
                                         string shortInTime = string.Empty;
                                         if (!string.IsNullOrEmpty(inTime))
                                         {
@@ -1567,13 +1558,13 @@ namespace GarneNo.net
                                     }
                                     else if (_DataGridView.Columns[keyValue.Value].Name == "ST")
                                     {
-                                        string inTime = _DataGridView.Rows[i0].Cells[keyValue.Value].Value.ToString();
+                                        string inTime = _DataGridView.Rows[rowIndex].Cells[keyValue.Value].Value.ToString();
                                         string shortInTime = string.Empty;
                                         if (!string.IsNullOrEmpty(inTime))
                                         {
                                             try
                                             {
-                                                DateTime date = DateTime.ParseExact(_DataGridView.Rows[i0].Cells[keyValue.Value].Value.ToString(), "yyyyMMddHHmmss", CultureInfo.InvariantCulture);
+                                                DateTime date = DateTime.ParseExact(_DataGridView.Rows[rowIndex].Cells[keyValue.Value].Value.ToString(), "yyyyMMddHHmmss", CultureInfo.InvariantCulture);
                                                 shortInTime = date.ToString("dd.MM.yyyy HH:mm:ss", CultureInfo.InvariantCulture);
                                             }
                                             catch
@@ -1585,7 +1576,7 @@ namespace GarneNo.net
                                     }
                                     else if (_DataGridView.Columns[keyValue.Value].Name == "RTR")
                                     {
-                                        string inTime = _DataGridView.Rows[i0].Cells[keyValue.Value].Value.ToString();
+                                        string inTime = _DataGridView.Rows[rowIndex].Cells[keyValue.Value].Value.ToString();
                                         string shortInTime = string.Empty;
                                         if (!string.IsNullOrEmpty(inTime))
                                         {
@@ -1603,7 +1594,7 @@ namespace GarneNo.net
                                     }
                                     else if (_DataGridView.Columns[keyValue.Value].Name == "RTP")
                                     {
-                                        string inTime = _DataGridView.Rows[i0].Cells[keyValue.Value].Value.ToString();
+                                        string inTime = _DataGridView.Rows[rowIndex].Cells[keyValue.Value].Value.ToString();
                                         string shortInTime = string.Empty;
                                         if (!string.IsNullOrEmpty(inTime))
                                         {
@@ -1621,7 +1612,7 @@ namespace GarneNo.net
                                     }
                                     else if (_DataGridView.Columns[keyValue.Value].Name == "FTIME")
                                     {
-                                        string inTime = _DataGridView.Rows[i0].Cells[keyValue.Value].Value.ToString();
+                                        string inTime = _DataGridView.Rows[rowIndex].Cells[keyValue.Value].Value.ToString();
                                         string shortInTime = string.Empty;
                                         if (!string.IsNullOrEmpty(inTime))
                                         {
@@ -1639,7 +1630,7 @@ namespace GarneNo.net
                                     }
                                     else if (_DataGridView.Columns[keyValue.Value].Name == "XT")
                                     {
-                                        string inTime = _DataGridView.Rows[i0].Cells[keyValue.Value].Value.ToString();
+                                        string inTime = _DataGridView.Rows[rowIndex].Cells[keyValue.Value].Value.ToString();
                                         string shortInTime = string.Empty;
                                         if (!string.IsNullOrEmpty(inTime))
                                         {
@@ -1657,7 +1648,7 @@ namespace GarneNo.net
                                     }
                                     else if (_DataGridView.Columns[keyValue.Value].Name == "PR")
                                     {
-                                        string priority = _DataGridView.Rows[i0].Cells[keyValue.Value].Value.ToString();
+                                        string priority = _DataGridView.Rows[rowIndex].Cells[keyValue.Value].Value.ToString();
                                         string priorityText = string.Empty;
                                         switch (priority)
                                         {
@@ -1680,11 +1671,11 @@ namespace GarneNo.net
                                     }
                                     else
                                     {
-                                        names.Add(_DataGridView.Rows[i0].Cells[keyValue.Value].Value.ToString());
+                                        names.Add(_DataGridView.Rows[rowIndex].Cells[keyValue.Value].Value.ToString());
                                     }
                                 }
-                                StepProgress += OneCount;
-                                pe.Progress = (int)Math.Min(StepProgress, 100);
+                                progress += progressPerRow;
+                                pe.Progress = (int)Math.Min(progress, 100);
                                 sw.WriteLine(CsvConverters.CsvCombine(names));
                             }
 
@@ -1710,43 +1701,43 @@ namespace GarneNo.net
             try
             {
                 int allFile = 0;
-                int minFileCount = 0;
+                int maxFileCount = 0;
                 long allSize = 0;
-                int minRecipientCount = 0;
+                int maxRecipientCount = 0;
                 int allRecipient = 0;
-                int minFileSize = 0;
+                int maxMessageSize = 0;
                 int totalMessage = 0;
                 Dictionary<string, object> listMessage = new Dictionary<string, object>();
 
-                for (int index0 = 0; index0 < this._DataGridView.Rows.Count; index0++)
+                for (int rowIndex = 0; rowIndex < this._DataGridView.Rows.Count; rowIndex++)
                 {
-                    string meeageIn = string.Empty;
+                    string messageIn = string.Empty;
                     int countFile = 0;
                     int countRecipient = 0;
-                    int fileSize = 0;
+                    int messageSize = 0;
 
-                    for (int index1 = 0; index1 < this._DataGridView.Columns.Count; index1++)
+                    for (int columnIndex = 0; columnIndex < this._DataGridView.Columns.Count; columnIndex++)
                     {
-                        if (this._DataGridView.Columns[index1].Name == "MESSAGEIN")
+                        if (this._DataGridView.Columns[columnIndex].Name == "MESSAGEIN")
                         {
-                            meeageIn = (string)_DataGridView.Rows[index0].Cells[index1].Value;
+                            messageIn = (string)_DataGridView.Rows[rowIndex].Cells[columnIndex].Value;
                         }
 
-                        if (this._DataGridView.Columns[index1].Name == "FILENUMBER")
+                        if (this._DataGridView.Columns[columnIndex].Name == "FILENUMBER")
                         {
                             // The unboxing casts need int columns. A DBNull here throws and is
                             // reported through the catch.
-                            countFile = (int)_DataGridView.Rows[index0].Cells[index1].Value;
+                            countFile = (int)_DataGridView.Rows[rowIndex].Cells[columnIndex].Value;
                         }
                         else
-                            if (this._DataGridView.Columns[index1].Name == "RECPNUMBER")
+                            if (this._DataGridView.Columns[columnIndex].Name == "RECPNUMBER")
                             {
-                                countRecipient = (int)_DataGridView.Rows[index0].Cells[index1].Value;
+                                countRecipient = (int)_DataGridView.Rows[rowIndex].Cells[columnIndex].Value;
                             }
                             else
-                                if (this._DataGridView.Columns[index1].Name == "SIZEOFMESS")
+                                if (this._DataGridView.Columns[columnIndex].Name == "SIZEOFMESS")
                                 {
-                                    fileSize = (int)_DataGridView.Rows[index0].Cells[index1].Value;
+                                    messageSize = (int)_DataGridView.Rows[rowIndex].Cells[columnIndex].Value;
                                 }
                     }
                     if (_AdvancedMode)
@@ -1755,36 +1746,34 @@ namespace GarneNo.net
                         // Advanced mode has one row per recipient or file combination, so only the
                         // first row of each MESSAGEIN is counted. The per-message counts and size
                         // are the same on every row of a message.
-                        if (listMessage.TryGetValue(meeageIn, out value))
+                        if (listMessage.TryGetValue(messageIn, out value))
                         {
                             continue;
                         }
-                        listMessage[meeageIn] = null;
+                        listMessage[messageIn] = null;
                     }
                     totalMessage += 1;
                     allFile += countFile;
-                    // Despite its name, this keeps the largest file count seen. minRecipientCount
-                    // and minFileSize below likewise hold maxima.
-                    if (minFileCount < countFile)
+                    if (maxFileCount < countFile)
                     {
-                        minFileCount = countFile;
+                        maxFileCount = countFile;
                     }
 
                     allRecipient += countRecipient;
 
-                    if (minRecipientCount < countRecipient)
+                    if (maxRecipientCount < countRecipient)
                     {
-                        minRecipientCount = countRecipient;
+                        maxRecipientCount = countRecipient;
                     }
 
-                    allSize += fileSize;
-                    if (minFileSize < fileSize)
+                    allSize += messageSize;
+                    if (maxMessageSize < messageSize)
                     {
-                        minFileSize = fileSize;
+                        maxMessageSize = messageSize;
                     }
                 }
 
-                using (StatisticsForm statForm = new StatisticsForm(allFile, minFileCount, allRecipient, minRecipientCount, allSize, minFileSize, totalMessage))
+                using (StatisticsForm statForm = new StatisticsForm(allFile, maxFileCount, allRecipient, maxRecipientCount, allSize, maxMessageSize, totalMessage))
                 {
                     statForm.ShowDialog();
                 }
@@ -1952,7 +1941,7 @@ namespace GarneNo.net
 
             // Both spool folders must exist. Each message names the install folder so the user can
             // check host.cfg there.
-            if (!Directory.Exists(_BeFodlerPath))
+            if (!Directory.Exists(_BeFolderPath))
             {
                 MessageBox.Show(string.Format(Resource.FolderBeNotExistText, _FossMailPath), caption, MessageBoxButtons.OK, MessageBoxIcon.Information);
                 return false;
@@ -2169,7 +2158,7 @@ namespace GarneNo.net
                 try
                 {
                     int rowIndex = _DataGridView.CurrentCell.RowIndex;
-                    DataGridViewCell dCellMessage = (DataGridViewCell)_DataGridView.Rows[rowIndex].Cells["MESSAGEIN"];
+                    DataGridViewCell dCellMessage = _DataGridView.Rows[rowIndex].Cells["MESSAGEIN"];
                     if (dCellMessage == null)
                     {
                         return;
@@ -2177,7 +2166,7 @@ namespace GarneNo.net
                     string messageIn = (string)dCellMessage.Value;
                     
                     Dictionary<string, object> dbFPKs = new Dictionary<string, object>();
-                    IEnumerable<string> fpks = Directory.EnumerateFiles(_BeFodlerPath);
+                    IEnumerable<string> fpks = Directory.EnumerateFiles(_BeFolderPath);
                     if (fpks != null)
                     {
                         foreach (string fpk in fpks)
@@ -2240,19 +2229,19 @@ namespace GarneNo.net
         }
         string _GetFPKPathInArchive(int selectedIndex,string messageIn)
         {
-            DataGridViewCell dCellMessage = (DataGridViewCell)_DataGridView.Rows[selectedIndex].Cells["IT"];
-            if (dCellMessage == null)
+            DataGridViewCell itCell = _DataGridView.Rows[selectedIndex].Cells["IT"];
+            if (itCell == null)
             {
                 return String.Empty;
             }
-            string itText = dCellMessage.Value.ToString();
+            string itText = itCell.Value.ToString();
             // IT must hold at least 8 characters in the yyyyMMddHHmmss layout the grid parses
             // elsewhere. Characters 2 to 7 are then the two-digit year, month and day, so archives
             // are matched by a yyMMdd name prefix. For an IT whose year ends in 16, held in the
             // fourteen-digit layout, the pattern is "16" plus month and day plus "*.zip*". A
             // shorter value throws here and surfaces through the caller's catch.
-            string folderMuntChooseText = itText.Substring(2, 6) + "*.zip*";
-            string[] listChooseZipsInFolder = Directory.GetFiles(_ArcFolderPath, folderMuntChooseText);
+            string archiveMask = itText.Substring(2, 6) + "*.zip*";
+            string[] listChooseZipsInFolder = Directory.GetFiles(_ArcFolderPath, archiveMask);
             string result = string.Empty;
             if (listChooseZipsInFolder != null && listChooseZipsInFolder.Length != 0)
             {
@@ -2345,14 +2334,14 @@ namespace GarneNo.net
                 try
                 {
                     int rowIndex = _DataGridView.CurrentCell.RowIndex;
-                    DataGridViewCell dCellMessage = (DataGridViewCell)_DataGridView.Rows[rowIndex].Cells["MESSAGEIN"];
+                    DataGridViewCell dCellMessage = _DataGridView.Rows[rowIndex].Cells["MESSAGEIN"];
                     if (dCellMessage == null)
                     {
                         return;
                     }
                     string messageIn = (string)dCellMessage.Value;
                     Dictionary<string, object> dbFPKs = new Dictionary<string, object>();
-                    IEnumerable<string> fpks = Directory.EnumerateFiles(_BeFodlerPath);
+                    IEnumerable<string> fpks = Directory.EnumerateFiles(_BeFolderPath);
                     if (fpks != null)
                     {
                         foreach (string fpk in fpks)
@@ -2451,12 +2440,12 @@ namespace GarneNo.net
                 pe.ExecuteWithProgressForm(null, null, new MethodInvoker(
                     delegate
                     {
-                        double OneCount = 100 / (double)_DataGridView.Rows.Count;
-                        double StepProgress = 0; Dictionary<string, object> dbFPKs = new Dictionary<string, object>();
+                        double progressPerRow = 100 / (double)_DataGridView.Rows.Count;
+                        double progress = 0; Dictionary<string, object> dbFPKs = new Dictionary<string, object>();
                         // The spool folder is listed once per run, not once per row. A package
                         // that appears in the spool during the run is only found through the
                         // archives.
-                        IEnumerable<string> fpks = Directory.EnumerateFiles(_BeFodlerPath);
+                        IEnumerable<string> fpks = Directory.EnumerateFiles(_BeFolderPath);
                         if (fpks != null)
                         {
                             foreach (string fpk in fpks)
@@ -2467,12 +2456,12 @@ namespace GarneNo.net
                         // Shared by every row of this run. Locked archives are skipped for all
                         // later rows, and the final message lists every archive that failed.
                         _LockArchives = new Dictionary<string, object>();
-                        for (int index0 = 0; index0 < _DataGridView.Rows.Count; index0++)
+                        for (int rowIndex = 0; rowIndex < _DataGridView.Rows.Count; rowIndex++)
                         {
                             if (pe.StopProgress == true) break;
-                            pe.ProgressString = String.Format("{0} {1}/{2}", Resource.UnpackingSelectionFPKProgressText, index0, _DataGridView.Rows.Count);
+                            pe.ProgressString = String.Format("{0} {1}/{2}", Resource.UnpackingSelectionFPKProgressText, rowIndex, _DataGridView.Rows.Count);
 
-                            DataGridViewCell dCellMessage = _DataGridView.Rows[index0].Cells["MESSAGEIN"];
+                            DataGridViewCell dCellMessage = _DataGridView.Rows[rowIndex].Cells["MESSAGEIN"];
                             if (dCellMessage == null)
                             {
                                 // If the grid has no MESSAGEIN column, the whole run ends here and
@@ -2486,7 +2475,7 @@ namespace GarneNo.net
                             //поиск фпк в архиве
                             if (existFPK == null || existFPK.Count() == 0)
                             {
-                                string path = _GetFPKPathInArchive(index0, messageIn);
+                                string path = _GetFPKPathInArchive(rowIndex, messageIn);
                                 if(string.IsNullOrEmpty(path))
                                 {
                                     // Rows with no package found are skipped without advancing the
@@ -2504,8 +2493,8 @@ namespace GarneNo.net
                                 messages++;
                             }
 
-                            StepProgress += OneCount;
-                            pe.Progress = (int)Math.Min(StepProgress, 100);
+                            progress += progressPerRow;
+                            pe.Progress = (int)Math.Min(progress, 100);
                         }
                     }));
                 // The plain summary is shown when every row was unpacked, or when nothing was
@@ -2577,12 +2566,12 @@ namespace GarneNo.net
                 pe.ExecuteWithProgressForm(null, null, new MethodInvoker(
                     delegate
                     {
-                        double OneCount = 100 / (double)_DataGridView.Rows.Count;
-                        double StepProgress = 0;
+                        double progressPerRow = 100 / (double)_DataGridView.Rows.Count;
+                        double progress = 0;
 
                         Dictionary<string, object> dbFPKs = new Dictionary<string, object>();
 
-                        IEnumerable<string> fpks = Directory.EnumerateFiles(_BeFodlerPath);
+                        IEnumerable<string> fpks = Directory.EnumerateFiles(_BeFolderPath);
                         if (fpks != null)
                         {
                             foreach (string fpk in fpks)
@@ -2591,12 +2580,12 @@ namespace GarneNo.net
                             }
                         }
                         _LockArchives = new Dictionary<string, object>();
-                        for (int index0 = 0; index0 < _DataGridView.Rows.Count; index0++)
+                        for (int rowIndex = 0; rowIndex < _DataGridView.Rows.Count; rowIndex++)
                         {
                             if (pe.StopProgress == true) break;
-                            pe.ProgressString = String.Format("{0} {1}/{2}", Resource.UnpackingSelectionFilesProgressText, index0, _DataGridView.Rows.Count);
+                            pe.ProgressString = String.Format("{0} {1}/{2}", Resource.UnpackingSelectionFilesProgressText, rowIndex, _DataGridView.Rows.Count);
 
-                            DataGridViewCell dCellMessage = (DataGridViewCell)_DataGridView.Rows[index0].Cells["MESSAGEIN"];
+                            DataGridViewCell dCellMessage = _DataGridView.Rows[rowIndex].Cells["MESSAGEIN"];
                             if (dCellMessage == null)
                             {
                                 return;
@@ -2606,7 +2595,7 @@ namespace GarneNo.net
                             //поиск фпк в архиве
                             if (existFPK == null || existFPK.Count() == 0)
                             {
-                                string path = _GetFPKPathInArchive(index0, messageIn);
+                                string path = _GetFPKPathInArchive(rowIndex, messageIn);
                                 if(string.IsNullOrEmpty(path))
                                 {
                                     // Rows without a package are counted separately. Only when
@@ -2618,18 +2607,16 @@ namespace GarneNo.net
                                 
                                 // FileUnpack returns the number of files written for this message.
                                 // The total is the sum over all rows.
-                                int unpackFiles = FPK.FileUnpack(path, Properties.Settings.Default.UnpackPath, messageIn);
+                                files += FPK.FileUnpack(path, Properties.Settings.Default.UnpackPath, messageIn);
                                 Directory.Delete(Path.GetDirectoryName(path), true);
-                                files += unpackFiles;
                             }
                             else
                             {
-                                int unpackFiles = FPK.FileUnpack((existFPK.First()).Key, Properties.Settings.Default.UnpackPath, messageIn);
-                                files += unpackFiles;
+                                files += FPK.FileUnpack((existFPK.First()).Key, Properties.Settings.Default.UnpackPath, messageIn);
                             }
 
-                            StepProgress += OneCount;
-                            pe.Progress = (int)Math.Min(StepProgress, 100);
+                            progress += progressPerRow;
+                            pe.Progress = (int)Math.Min(progress, 100);
                         }
                     }));
                 // This summary always uses the title of the package-selection command, not the
@@ -2709,14 +2696,11 @@ namespace GarneNo.net
             // A minimized window's place and size are not those it is restored to, so its normal
             // bounds are kept instead.
             Rectangle bounds = this.WindowState == FormWindowState.Minimized ? this.RestoreBounds : this.Bounds;
-            Point mainFormLocation = bounds.Location;
-            Properties.Settings.Default.MainFormLocation = mainFormLocation;
+            Properties.Settings.Default.MainFormLocation = bounds.Location;
 
-            int mainFormWidth = bounds.Width;
-            Properties.Settings.Default.MainFormWidth = mainFormWidth;
+            Properties.Settings.Default.MainFormWidth = bounds.Width;
 
-            int mainFormHeight = bounds.Height;
-            Properties.Settings.Default.MainFormHeight = mainFormHeight;
+            Properties.Settings.Default.MainFormHeight = bounds.Height;
 
             Properties.Settings.Default.Save();
         }

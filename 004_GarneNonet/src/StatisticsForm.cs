@@ -51,7 +51,7 @@ namespace GarneNo.net {
             long messagesSize = _MessagesSize;
 
             double averageFile = countFiles / countMessages;
-            double averageRecepient = countRecipients / countMessages;
+            double averageRecipient = countRecipients / countMessages;
             // The average size uses long integer division and drops the remainder; for example,
             // 1000 bytes over 3 messages gives 333.
             long averageMessage = messagesSize / _CountMessages;
@@ -67,7 +67,7 @@ namespace GarneNo.net {
             _StatisticsDataGridView.Rows[recipient].Height = 30;
             _StatisticsDataGridView.Rows[recipient].Cells[0].Value = Resource.RecipientsText;
             _StatisticsDataGridView.Rows[recipient].Cells[1].Value = _CountRecipients;
-            _StatisticsDataGridView.Rows[recipient].Cells[2].Value = averageRecepient;
+            _StatisticsDataGridView.Rows[recipient].Cells[2].Value = averageRecipient;
             _StatisticsDataGridView.Rows[recipient].Cells[3].Value = _MaxCountRecipients;
 
             int message = _StatisticsDataGridView.Rows.Add();

@@ -106,7 +106,7 @@ namespace Tests.GarneNoSqlServer
                 using (GarneNoForm main = new GarneNoForm(DataBaseType.MSSQL, "Server=nosuchsqlserver.invalid;Initial Catalog=arch"))
                 {
                     main.CreateControl();
-                    Set(main, "_BeFodlerPath", Path.Combine(root, "Be"));
+                    Set(main, "_BeFolderPath", Path.Combine(root, "Be"));
                     Set(main, "_ArcFolderPath", Path.Combine(root, "Zip"));
                     DataGridView grid = (DataGridView)Get(main, "_DataGridView");
                     grid.DataSource = null;

@@ -46,17 +46,17 @@ namespace GarneNo.net.History {
             /// simple name yields the type.
             /// </summary>
             public override Type BindToType( string assemblyName, string typeName ) {
-                Type tt = null;
+                Type type = null;
 
                 RemoveVersions( ref typeName );
 
                 try {
                     // Try default resolver
-                    tt = Type.GetType( typeName, false );
+                    type = Type.GetType( typeName, false );
                 } catch {
                 }
 
-                if( tt == null ) {
+                if( type == null ) {
                     // Get the first part only
                     int commaIdx = assemblyName.IndexOf( ',' );
                     if( commaIdx != -1 )
@@ -67,14 +67,14 @@ namespace GarneNo.net.History {
                         // A later assembly with the same simple name overwrites an earlier match.
                         if( asm.GetName().Name == assemblyName ) {
                             try {
-                                tt = asm.GetType( typeName, false );
+                                type = asm.GetType( typeName, false );
                             } catch {
                             }
                         }
                     }
                 }
 
-                return tt;
+                return type;
             }
         }
     }

@@ -108,11 +108,11 @@ namespace GarneNo.net.Progress
         /// </para>
         /// </summary>
         /// <param name="parent">Форма родительского окна.</param>
-        /// <param name="d">Исполняемый метод.</param>
+        /// <param name="method">Исполняемый метод.</param>
         /// <see cref="Control.InvokeRequired"/>
         /// <see cref="Form.ShowDialog"/>
         public void ExecuteWithProgressForm(IWin32Window parent,
-          ISynchronizeInvoke invoker, MethodInvoker d) {
+          ISynchronizeInvoke invoker, MethodInvoker method) {
 
             if (parent != null) {
                 this._FormInstance.Form.StartPosition =
@@ -141,7 +141,7 @@ namespace GarneNo.net.Progress
                 try {
                     // Exceptions are caught here and kept in exception, then rethrown on the
                     // calling thread after the dialog closes.
-                    d();
+                    method();
 
                     // Set only on success; a fast success lets the caller skip showing the dialog.
                     this._NoShow = true;
@@ -155,10 +155,10 @@ namespace GarneNo.net.Progress
                 finally {
                     // Closes the dialog on the given invoker's thread, or the form's own thread
                     // when no invoker is given.
-                    var s = invoker ?? this._FormInstance.Form;
+                    var target = invoker ?? this._FormInstance.Form;
 
                     try {
-                        s.Invoke(new MethodInvoker(() => {
+                        target.Invoke(new MethodInvoker(() => {
                             // Remove excess automatic close and allow
                             // manual closing.
                             this._FormInstance.DisableClose = false;
@@ -167,7 +167,7 @@ namespace GarneNo.net.Progress
                             this._FormInstance.Form.DialogResult = DialogResult.OK;
                         }), null);
                     }
-                    catch { // s is Disposed -or- s.Handle was't created
+                    catch { // target is Disposed -or- target.Handle was't created
                     }
                 }
             });
@@ -194,7 +194,7 @@ namespace GarneNo.net.Progress
             }
         }
 
-        #region IProgressExecutor
+        #region IProgressInfo
 
         public double TotalSteps {
             get {
@@ -219,6 +219,6 @@ namespace GarneNo.net.Progress
             }
         }
 
-        #endregion IProgressExecutor
+        #endregion IProgressInfo
     }
 }
